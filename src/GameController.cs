@@ -166,8 +166,8 @@ public class GameController : MonoBehaviour {
         PlayerCar = Instantiate(Resources.Load("PlayerCar/" + carname[CarTypeIndex])) as GameObject;
         currentCar = PlayerCar.GetComponent<PlayerCarController>();
         currentCar.caroutmaterial.SetColor("_Color", needcarcolor);
-        // Skid marks and the FindWayEdit object are only created above low quality.
-        if (GlobalInf.CurrentQuality > ShowQuality.LOW)
+        // Skid marks and the FindWayEdit object exist on every quality above the lowest (Worst).
+        if (GlobalInf.CurrentQuality > Quality.Worst)
         {
             GameObject tmpskid = Instantiate(Resources.Load("skid/Skidmarks")) as GameObject;
             Skidmarks newskid = tmpskid.GetComponent<Skidmarks>();

@@ -1,12 +1,5 @@
 using UnityEngine;
 
-public enum CARCTRLTYPE
-{
-    PHONELEFT,
-    PHONERIGHT,
-    PHONEGYRO,
-    BUTTON
-}
 public class taskdatacontroller : MonoBehaviour {
 	public static taskdatacontroller instance;
 	public taskdata[] tasktextdata;
@@ -63,7 +56,7 @@ public enum Quality
 }
 public class GlobalInf : MonoBehaviour
 {
-	public static CARCTRLTYPE carCtrlType = CARCTRLTYPE.PHONELEFT;
+	public static CARCTRLTYPE carCtrlType = CARCTRLTYPE.BUTTON;
     public static bool ismusic = true;
     public static bool issfx = true;
     private static bool issetbegin = true;
@@ -85,7 +78,7 @@ public class GlobalInf : MonoBehaviour
         if (CurrentQuality == Quality.Worst && issetbegin == true)
         {
             PlayerPrefs.SetInt("musicstate", 0);
-            PlayerPrefs.SetInt("sfxstate", 1);
+            PlayerPrefs.SetInt("sfxstate", 0);
             ismusic = false;
             issfx = false;
             issetbegin = false;

@@ -1081,13 +1081,13 @@ public class ModeUIcontroller : MonoBehaviour
         // Bar fill maps each stat range to 0..1: speed 40..120, acceleration 100..350 and steering
         // 8..20. The same ranges are used in upGradeShow. Lerp with deltaTime eases the bars
         // toward their targets.
-        uimaxspeed.fillAmount = Mathf.Lerp(uimaxspeed.fillAmount, (carinfo[currentCar].maxspeed - 40) / 80, Time.deltaTime * 2);
-        uiacc.fillAmount = Mathf.Lerp(uiacc.fillAmount, (carinfo[currentCar].acc - 100) / 250, Time.deltaTime * 2);
-        uisteer.fillAmount = Mathf.Lerp(uisteer.fillAmount, (carinfo[currentCar].steerangle - 8) / 12, Time.deltaTime * 2);
+        uimaxspeed.fillAmount = Mathf.Lerp(uimaxspeed.fillAmount, (carinfo[currentCar].maxspeed - 40) / 80f, Time.deltaTime * 2);
+        uiacc.fillAmount = Mathf.Lerp(uiacc.fillAmount, (carinfo[currentCar].acc - 100) / 250f, Time.deltaTime * 2);
+        uisteer.fillAmount = Mathf.Lerp(uisteer.fillAmount, (carinfo[currentCar].steerangle - 8) / 12f, Time.deltaTime * 2);
 
-        uimaxspeedlimit.fillAmount = Mathf.Lerp(uimaxspeedlimit.fillAmount, (cardata[currentCar].attaingeldata[0].selfmax - 40) / 80, Time.deltaTime * 2);
-        uiacclimit.fillAmount = Mathf.Lerp(uiacclimit.fillAmount, (cardata[currentCar].attaingeldata[1].selfmax - 100) / 250, Time.deltaTime * 2);
-        uisteerlimit.fillAmount = Mathf.Lerp(uisteerlimit.fillAmount, (cardata[currentCar].attaingeldata[2].selfmax - 8) / 12, Time.deltaTime * 2);
+        uimaxspeedlimit.fillAmount = Mathf.Lerp(uimaxspeedlimit.fillAmount, (cardata[currentCar].attaingeldata[0].selfmax - 40) / 80f, Time.deltaTime * 2);
+        uiacclimit.fillAmount = Mathf.Lerp(uiacclimit.fillAmount, (cardata[currentCar].attaingeldata[1].selfmax - 100) / 250f, Time.deltaTime * 2);
+        uisteerlimit.fillAmount = Mathf.Lerp(uisteerlimit.fillAmount, (cardata[currentCar].attaingeldata[2].selfmax - 8) / 12f, Time.deltaTime * 2);
     }
 
     public void CarinfoChange()
@@ -1995,13 +1995,13 @@ public class ModeUIcontroller : MonoBehaviour
     #region Upgrade
     public void upGradeShow()
     {
-        fore_speed.fillAmount = Mathf.Lerp(fore_speed.fillAmount, (carinfo[currentCar].maxspeed - 40) / 80, Time.deltaTime * 3);
-        fore_acc.fillAmount = Mathf.Lerp(fore_acc.fillAmount, (carinfo[currentCar].acc - 100) / 250, Time.deltaTime * 3);
-        fore_steer.fillAmount = Mathf.Lerp(fore_steer.fillAmount, (carinfo[currentCar].steerangle - 8) / 12, Time.deltaTime * 3);
+        fore_speed.fillAmount = Mathf.Lerp(fore_speed.fillAmount, (carinfo[currentCar].maxspeed - 40) / 80f, Time.deltaTime * 3);
+        fore_acc.fillAmount = Mathf.Lerp(fore_acc.fillAmount, (carinfo[currentCar].acc - 100) / 250f, Time.deltaTime * 3);
+        fore_steer.fillAmount = Mathf.Lerp(fore_steer.fillAmount, (carinfo[currentCar].steerangle - 8) / 12f, Time.deltaTime * 3);
 
-        limit_speed.fillAmount = Mathf.Lerp(limit_speed.fillAmount, (cardata[currentCar].attaingeldata[0].selfmax - 40) / 80, Time.deltaTime * 3);
-        limit_acc.fillAmount = Mathf.Lerp(limit_acc.fillAmount, (cardata[currentCar].attaingeldata[1].selfmax - 100) / 250, Time.deltaTime * 3);
-        limit_steer.fillAmount = Mathf.Lerp(limit_steer.fillAmount, (cardata[currentCar].attaingeldata[2].selfmax - 8) / 12, Time.deltaTime * 3);
+        limit_speed.fillAmount = Mathf.Lerp(limit_speed.fillAmount, (cardata[currentCar].attaingeldata[0].selfmax - 40) / 80f, Time.deltaTime * 3);
+        limit_acc.fillAmount = Mathf.Lerp(limit_acc.fillAmount, (cardata[currentCar].attaingeldata[1].selfmax - 100) / 250f, Time.deltaTime * 3);
+        limit_steer.fillAmount = Mathf.Lerp(limit_steer.fillAmount, (cardata[currentCar].attaingeldata[2].selfmax - 8) / 12f, Time.deltaTime * 3);
 
     }
 
@@ -2783,10 +2783,10 @@ public class ModeUIcontroller : MonoBehaviour
         if (AllEnergy < energy_max)
         {
             // Sets the stored start time back so that a later ReadData sees the countdown where it
-            // stands now. Example: energyRecoverTime 120 gives now - (120 - 300) * 1000, which is
+            // stands now. Example: energyRecoverTime 120 gives now - (300 - 120) * 1000, which is
             // a start point 180 s ago. The clamp keeps it from going negative right after system
             // start.
-            long oldtime = Environment.TickCount - (energyRecoverTime - energyonetime) * 1000;
+            long oldtime = Environment.TickCount - (energyonetime - energyRecoverTime) * 1000;
             if (oldtime < 0)
             {
                 oldtime = 0;

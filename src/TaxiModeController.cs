@@ -184,7 +184,7 @@ public class TaxiModeController:GameModeController
         // so the array needs at least five entries.
         tempdis = (ubertaskleveldata[currenttasklevel].distance[0] + ubertaskleveldata[currenttasklevel].distance[1]) * 0.5f;
         SetTaskStartLocation(tempdis);
-        if (GlobalInf.CurrentQuality > Quality.Normal)
+        if (GlobalInf.CurrentQuality > Quality.Low)
             DisFromStartToEnd = Findwayedit.instance.GetDistance(taskpoint[0], taskpoint[1]);
         else
             DisFromStartToEnd = MapCalController.instance.GetDistanceSmallPhone();
@@ -209,7 +209,7 @@ public class TaxiModeController:GameModeController
         taskpoint[0] = startpoint;
 
         // 获取结束点
-        if(GlobalInf.CurrentQuality>Quality.Normal)
+        if(GlobalInf.CurrentQuality>Quality.Low)
         {
             uberFindPoint = Findwayedit.instance.GetAroundPoint(startpoint, distanceFrom);
         }
@@ -349,7 +349,7 @@ public class TaxiModeController:GameModeController
 
         DrawThePath(uberFindPoint);
 
-        if (GlobalInf.CurrentQuality > Quality.Normal)
+        if (GlobalInf.CurrentQuality > Quality.Low)
             DisFromStartToEnd = Findwayedit.instance.GetDistance(taskpoint[1], taskpoint[2]);
         else
             DisFromStartToEnd = MapCalController.instance.GetDistanceSmallPhone();
@@ -525,9 +525,9 @@ public class TaxiModeController:GameModeController
 
     public void DrawThePath(RoadPointNew roadpointp)
     {
-        // The route line is drawn only above Normal quality; lower quality shows only the
+        // The route line is drawn only above Low quality; lower quality shows only the
         // destination flag.
-        if (GlobalInf.CurrentQuality > Quality.Normal)
+        if (GlobalInf.CurrentQuality > Quality.Low)
         {
             minimap.isDrawLinePath = true;
             minimap.end = roadpointp;
@@ -696,10 +696,10 @@ public class TaxiModeController:GameModeController
         tempstartpoint = CitySenceController.instance.virtualMapController.playerLocation.point1.roadInfo.roadPointList[0];
 
         // 获取结束点
-        if (GlobalInf.CurrentQuality > Quality.Normal)
+        if (GlobalInf.CurrentQuality > Quality.Low)
         {
             FindPoint = Findwayedit.instance.GetAroundPoint(tempstartpoint, distanceFrom);
-            // On the Normal path the distance has no arguments and is read from the
+            // On the low-quality path the distance has no arguments and is read from the
             // MapCalController state that the previous call left.
             DisFromStartToEnd = Findwayedit.instance.GetDistance(tempstartpoint, FindPoint);
         }
@@ -728,7 +728,7 @@ public class TaxiModeController:GameModeController
         ubertempstartpoint = CitySenceController.instance.virtualMapController.playerLocation.point1.roadInfo.roadPointList[0];
 
         // 获取结束点
-        if (GlobalInf.CurrentQuality > Quality.Normal)
+        if (GlobalInf.CurrentQuality > Quality.Low)
         {
             uberFindPoint = Findwayedit.instance.GetAroundPoint(ubertempstartpoint, distanceFrom);
         }

@@ -37,7 +37,7 @@ public class UberModeController : GameModeController
         {
             instance = this;
         }
-        mode = GameModeController.GAMEMODE.UBER;
+        mode = GAMEMODE.UBER;
     }
     void Destroy()
     {
@@ -261,7 +261,7 @@ public class UberModeController : GameModeController
 
         //小机低机判断
 
-        if (GlobalInf.CurrentQuality == ImproveLevel.High || GlobalInf.CurrentQuality == ImproveLevel.Medium)
+        if (GlobalInf.CurrentQuality == Quality.High || GlobalInf.CurrentQuality == Quality.Medium)
         {
             DisFromStartToEnd = Findwayedit.instance.GetDistance(taskpoint[0], taskpoint[1]);
         }
@@ -337,7 +337,7 @@ public class UberModeController : GameModeController
         DrawThePath(FindPoint);
 
         //小机低机判断
-        if (GlobalInf.CurrentQuality == ImproveLevel.High || GlobalInf.CurrentQuality == ImproveLevel.Medium)
+        if (GlobalInf.CurrentQuality == Quality.High || GlobalInf.CurrentQuality == Quality.Medium)
         {
             DisFromStartToEnd = Findwayedit.instance.GetDistance(taskpoint[1], taskpoint[2]);
         }
@@ -425,7 +425,7 @@ public class UberModeController : GameModeController
     //画路线
     public void DrawThePath(RoadPointNew temp)
     {
-        if (GlobalInf.CurrentQuality == ImproveLevel.High || GlobalInf.CurrentQuality == ImproveLevel.Medium)
+        if (GlobalInf.CurrentQuality == Quality.High || GlobalInf.CurrentQuality == Quality.Medium)
         {
             minimap.isDrawLinePath = true;
             minimap.end = temp;
@@ -441,7 +441,7 @@ public class UberModeController : GameModeController
         taskpoint[0] = virtualcurpoint;
 
         //小机低机判断
-        if (GlobalInf.CurrentQuality == ImproveLevel.High || GlobalInf.CurrentQuality == ImproveLevel.Medium)
+        if (GlobalInf.CurrentQuality == Quality.High || GlobalInf.CurrentQuality == Quality.Medium)
         {
             FindPoint = Findwayedit.instance.GetAroundPoint(virtualcurpoint, distanceFrom);
         }
@@ -469,7 +469,7 @@ public class UberModeController : GameModeController
     {
         RoadPointNew virtualcurpoint = CitySenceController.instance.virtualMapController.playerLocation.point1.roadInfo.roadPointList[0];
         //小机低机判断
-        if (GlobalInf.CurrentQuality == ImproveLevel.High || GlobalInf.CurrentQuality == ImproveLevel.Medium)
+        if (GlobalInf.CurrentQuality == Quality.High || GlobalInf.CurrentQuality == Quality.Medium)
         {
             FindPoint = Findwayedit.instance.GetAroundPoint(virtualcurpoint, distanceFrom);
         }
