@@ -15,9 +15,11 @@ namespace Host
             Engine.Reset();
             PlayerPrefs.filePath = prefsPath;
             Engine.RegisterScene(0, LoadingScene.Build);
-            Engine.RegisterScene(1, MenuScene.Build);
-            Engine.RegisterScene(2, CityScene.Build);
+            Engine.RegisterScene(1, () => { MenuScene.Build(); Extras.Menu(); });
+            Engine.RegisterScene(2, () => { CityScene.Build(); RoadGrid.Build(); People.Build(); Extras.City(); });
             Prefabs.Register();
+            RoadGrid.RegisterPrefabs();
+            People.RegisterPrefabs();
             Engine.LoadSceneNow(0);
         }
 

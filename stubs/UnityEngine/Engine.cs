@@ -349,9 +349,11 @@ namespace UnityEngine
                     System.Type et = ft.GetElementType();
                     System.Array arr = (System.Array)v;
                     if (arr == null) { f.SetValue(target, System.Array.CreateInstance(et, 0)); continue; }
+                    bool sceneRef = typeof(Component).IsAssignableFrom(et) && !IsEngineType(et);
                     for (int i = 0; i < arr.Length; i++)
                         if (arr.GetValue(i) == null)
                         {
+                            if (sceneRef) continue;
                             object e = MakeValue(et, owner, scope, objects, depth, f.Name + i);
                             if (e != null) arr.SetValue(e, i);
                         }
@@ -390,6 +392,9 @@ namespace UnityEngine
             {
                 if (!IsEngineType(t))
                 {
+                    // Only a script's own fields are wired to the scene's component; inside a
+                    // [Serializable] class such a reference stays null, as nothing set it.
+                    if (depth > 0) return null;
                     foreach (GameObject go in scope) { Component c = go.GetComponent(t); if (c != null) return c; }
                     return null;
                 }
