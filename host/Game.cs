@@ -28,8 +28,16 @@ namespace Host
         {
             List<GameObject> all = Engine.SceneObjects();
             for (int i = all.Count - 1; i >= 0; i--)
-                if (all[i].activeInHierarchy && all[i].name == name) return all[i];
+                if (all[i].activeInHierarchy && all[i].name == name && !Parked(all[i].transform)) return all[i];
             return null;
+        }
+
+        /// <summary>The game hides a screen by moving it to (2000, 2000, 0): such an object is off the screen.</summary>
+        static bool Parked(Transform t)
+        {
+            for (; t != null; t = t.parent)
+                if (t.localPosition.x == 2000f && t.localPosition.y == 2000f) return true;
+            return false;
         }
 
         /// <summary>Carries out one command line and returns what it prints.</summary>
@@ -101,7 +109,7 @@ namespace Host
             sb.Append("scene ").Append(Application.loadedLevel).Append('\n');
             foreach (GameObject go in Engine.SceneObjects())
             {
-                if (!go.activeInHierarchy) continue;
+                if (!go.activeInHierarchy || Parked(go.transform)) continue;
                 UILabel label = go.GetComponent<UILabel>();
                 if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
                     sb.Append(go.name).Append(": ").Append(label.text.Replace("\n", " ")).Append('\n');

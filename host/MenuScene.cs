@@ -281,12 +281,11 @@ namespace Host
             foreach (GameObject g in new[] { guide.guideBG, guide.hintUIpanel, guide.contentObj, guide.transUI }) g.SetActive(false);
             Obj("finger", guide.hintUIpanel.transform);
             Put(guide, guide.contentObj.transform, "TextLabel");
-            UIEventListener ok = (UIEventListener)Add(Obj("guideok", guide.contentObj.transform), typeof(UIEventListener));
             guide.oldParent = root;
-            guide.highlightBtns = new List<UIEventListener> { m.dailytaskBtn, m.DayTask[0], ok, m.ContinueBtn };
+            guide.highlightBtns = new List<UIEventListener> { m.dailytaskBtn, m.DayTask[0], m.CarClickArea, m.ContinueBtn };
             guide.stepnum = new List<int> { 0, 1, 2, 3 };
             guide.HintContents = new[] { "Welcome, driver! Tap dailytaskBtn to open the quest board.", "Tap slot one to take your first task.",
-                "This is your car; upgrade it here later. Tap guideok.", "Tap ContinueBtn to start driving!" };
+                "This is your car; upgrade and paint it here. Tap it (CarClickArea).", "Tap ContinueBtn to start driving!" };
             guide.showfinger = new[] { true, true, false, true };
             guide.showfocus = new bool[4];
             guide.fingerRot = new int[4];
@@ -314,7 +313,11 @@ namespace Host
                 m.carcolorsdata[i] = c;
             }
             m.LevelExp = new int[24];
-            m.currenttask = -1;
+            // ShowCarObj is left empty in the scene: a destroyed object keeps the serializer's fill
+            // from making one (as a missing reference), so Beginshow loads garage/cheku.
+            GameObject none = new GameObject("none");
+            Object.DestroyImmediate(none);
+            m.ShowCarObj = none;
             ppc.initialspeed = new int[8]; ppc.initialacc = new int[8]; ppc.initialsteerangle = new int[8];
             tasks.unlocklevel = new int[15];
             tasks.tasktextdata = new taskdata[15];

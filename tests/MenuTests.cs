@@ -61,7 +61,7 @@ public class MenuTests
         Assert.Equal(1, Pref("isshowsale"));
         Assert.NotEqual("", PlayerPrefs.GetString("salestarttime"));
         Assert.Contains("mainsalelabel: 47:59:", Game.Show());
-        Do("tap dailytaskBtn", "wait 1", "tap one", "wait 1.5", "tap guideok", "wait 1", "tap ContinueBtn");
+        Do("tap dailytaskBtn", "wait 1", "tap one", "wait 1.5", "tap CarClickArea", "wait 1", "tap ContinueBtn");
         Assert.Equal(0, Pref("FirstTime"));
         Assert.Equal(GAMEMODE.GUIDE, GameController.gamemode);
 
@@ -92,6 +92,7 @@ public class MenuTests
         Assert.Equal(7, M.currentCar);
         Assert.Contains("uidiamondprice: 250", Game.Show());
         Assert.NotNull(GameObject.Find("show_Sportscar3(Clone)"));
+        Assert.NotNull(GameObject.Find("cheku(Clone)"));
         Do("tap carbackchoiceBtn", "wait 1");
         Assert.True(Active("GaregeBtn"));
     }
