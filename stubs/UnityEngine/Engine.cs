@@ -36,12 +36,18 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, prefab and pending call (a new run of the player).</summary>
         public static void Reset()
         {
+            // The old run's objects are destroyed, so statics that point at them read as null.
+            foreach (GameObject go in objects.ToArray())
+                if (!go.destroyed && go.transform.parentRef == null)
+                    try { DestroyObject(go, true); } catch (System.Exception) { }
+            foreach (GameObject go in objects) go.destroyed = true;
             objects.Clear(); scenes.Clear(); prefabs.Clear(); loadedPrefabs.Clear(); timedDestroys.Clear();
             frameDestroys.Clear(); invokes.Clear(); pendingLevel = -1; loadedLevel = -1; quitRequested = false;
             frameCount = 0; building = 0; buildingAsset = false;
             Time.ResetClock();
             Input.Clear();
             Physics.Clear();
+            AsyncOperation.Clear();
         }
 
         internal static void Register(GameObject go) { if (!go.isAsset) objects.Add(go); }
