@@ -1,12 +1,327 @@
-// Scene 2, the city.
+// Scene 2, the city: GameController with its six mode controllers, the HUD and its overlay screens
+// (GameUIControllerNew), the guide's controller, the save, the car state, the pools, the sounds,
+// the chase camera with its view switch and rotate area, the loading cover, and ReadTaskData, whose
+// readers fill the modes' level tables from Resources/TXTDATA/task.txt as the editor did. The roads,
+// the minimap and the city manager come from RoadGrid, the pedestrians from People. Screens that
+// the game moves off screen start at (2000,2000,0); those it switches on start inactive. Every
+// button carries a label "[tap]" so that `show` lists the buttons one can tap.
+using System.Reflection;
 using UnityEngine;
 
 namespace Host
 {
     public static class CityScene
     {
+        static readonly Vector3 Parked = new Vector3(2000, 2000, 0);
+
+        /// <summary>Called at the end of Build (tests add what the other scene parts will bring).</summary>
+        public static System.Action extra;
+
+        // ---------------------------------------------------------------- shapes
+        static GameObject Obj(string name, Transform parent, bool active = true)
+        {
+            GameObject go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent, false);
+            if (!active) go.SetActive(false);
+            return go;
+        }
+
+        static Component Add(GameObject go, System.Type t)
+        {
+            if (t == typeof(GameObject) || t == typeof(Transform)) return go.transform;
+            Component c = go.AddComponent(t);
+            if (c is UIEventListener) go.AddComponent<UILabel>().text = "[tap]";
+            if (c is UITweener tw) { tw.enabled = false; tw.duration = 0.5f; }
+            return c;
+        }
+
+        /// <summary>For each field named in spec (space-separated), a child of parent named after it with the field's component; returns the last.</summary>
+        static Transform Put(object owner, Transform parent, string spec)
+        {
+            Transform last = null;
+            foreach (string name in spec.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries))
+            {
+                FieldInfo f = owner.GetType().GetField(name);
+                GameObject go = Obj(name, parent);
+                Component c = Add(go, f.FieldType);
+                f.SetValue(owner, f.FieldType == typeof(GameObject) ? (object)go : c);
+                last = go.transform;
+            }
+            return last;
+        }
+
+        static Transform At(Component c) { return c.transform; }
+
+        /// <summary>A screen the game switches on: the field's object, inactive and parked.</summary>
+        static Transform Win(object owner, Transform parent, string field, string caption)
+        {
+            Transform t = Put(owner, parent, field);
+            t.localPosition = Parked;
+            t.gameObject.SetActive(false);
+            if (caption != null) Label(t, "title", caption);
+            return t;
+        }
+
+        /// <summary>A panel the game only moves on and off screen: active, parked, its labels shown only while on screen.</summary>
+        static Transform Panel(object owner, Transform parent, string field, string caption)
+        {
+            Transform t = Put(owner, parent, field);
+            t.localPosition = Parked;
+            t.gameObject.AddComponent<OffScreen>();
+            if (caption != null) Label(t, "title", caption);
+            return t;
+        }
+
+        static UILabel Label(Transform parent, string name, string text)
+        {
+            UILabel l = Obj(name, parent).AddComponent<UILabel>();
+            l.text = text;
+            return l;
+        }
+
+        static T Mode<T>(string name) where T : GameModeController { return Obj(name, null).AddComponent<T>(); }
+
+        // ---------------------------------------------------------------- the scene
         public static void Build()
         {
+            Transform root = Obj("UI Root", null).transform;
+            // First, so that the car GameController makes in its Awake finds the sounds awake.
+            Sounds(Obj("AudioController", null).AddComponent<AudioController>());
+
+            GameController game = Obj("GameController", null).AddComponent<GameController>();
+            game.FreeMode = Mode<FreeModeController>("FreeMode");
+            game.TaxiMode = Mode<TaxiModeController>("TaxiMode");
+            game.UberMode = Mode<UberModeController>("UberMode");
+            game.ExpressMode = Mode<ExpressModeController>("ExpressMode");
+            game.TakeoutMode = Mode<TakeoutModeController>("TakeoutMode");
+            game.GuideMode = Mode<GuideModeController>("GuideMode");
+            GameUIControllerNew ui = Obj("GameUIControllerNew", null).AddComponent<GameUIControllerNew>();
+            Obj("FirstUIcontroller", null).AddComponent<FirstUIcontroller>();
+            Obj("prefsgamecon", null).AddComponent<prefsgamecon>();
+            Obj("PlayerCarState", null).AddComponent<PlayerCarState>();
+            Obj("AICarPoolController", null).AddComponent<AICarPoolController>();
+
+            // Tyre smoke: the pool clones its puff, kept here switched off as the prefab.
+            SmokePool smoke = Obj("SmokePool", null).AddComponent<SmokePool>();
+            smoke.SlipPrefab = Obj("SmokePuff", smoke.transform, false).AddComponent<Smokeprefab>();
+
+            // The chase camera; CameraChange parents it to the car's cam1 for the fixed view.
+            GameObject camera = Obj("Main Camera", null);
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            camera.transform.position = new Vector3(0, 1.5f, -6);
+            CarCamera chase = camera.AddComponent<CarCamera>();
+            chase.distance = 6f; chase.height = 1.5f; chase.heightDamping = 2f; chase.rotationDamping = 3f;
+            game.cam = chase;
+            CameraChange change = Obj("CameraChange", null).AddComponent<CameraChange>();
+            change.cam = camera.transform;
+            change.camC = chase;
+
+            Hud(root, game, ui);
+            Screens(root, ui);
+            ModeData(game);
+            TaskTables(game);
+
+            if (extra != null) extra();
+        }
+
+        /// <summary>The looping music and engine, and two voices each for the pedestrian and guest cries.</summary>
+        static void Sounds(AudioController audio)
+        {
+            Put(audio, audio.transform, "CityBg CarEngine");
+            audio.CityBg.loop = true;
+            audio.CarEngine.loop = true;
+            audio.crashgirl = new AudioSource[2];
+            audio.crashboy = new AudioSource[2];
+            audio.aitaxi_boy = new AudioSource[2];
+            audio.aitaxi_girl = new AudioSource[2];
+        }
+
+        /// <summary>
+        /// The driving HUD, hidden until the loading cover goes (CarUIShow): the button panel (BtnCon:
+        /// pedals and arrows), the slider panel (sliderCon: the steering slider, its own pedals),
+        /// pause, camera, minimap, the rotate area, the round clock, the hit counter and the read-out.
+        /// </summary>
+        static void Hud(Transform root, GameController game, GameUIControllerNew ui)
+        {
+            Transform hud = Put(ui, root, "CarUI");
+            hud.gameObject.SetActive(false);
+            ui.CarUI.from = 0f; ui.CarUI.to = 1f;
+
+            Transform buttons = Put(ui, hud, "BtnCon");
+            Put(ui, buttons, "car_AccBtn car_BrakeBtn car_TurnLeftBtn car_TurnRightBtn");
+            Transform slider = Put(ui, hud, "sliderCon");
+            Put(ui, slider, "LRslider AccBtn BrakeBtn");
+            ui.LRslider.gameObject.AddComponent<UIWidget>().width = 200;
+            ui.LRslider.value = 0.5f;
+            Put(ui, At(ui.LRslider), "sliderThumb sliderfore");
+
+            Put(ui, hud, "PauseBtn CameraChangeBtn minimapBtn CarStateUI timeobj");
+            Put(ui, ui.timeobj.transform, "timelabel");
+            game.crashpersonlabel = Label(hud, "crashpersonlabel", "5/5");
+
+            CamRotate rotate = Obj("CamRotate", null).AddComponent<CamRotate>();
+            rotate.cam = game.cam;
+            rotate.rotateAreaBtn = (UIEventListener)Add(Obj("rotatearea", hud), typeof(UIEventListener));
+
+            CityReadout readout = Obj("hud", hud).AddComponent<CityReadout>();
+            readout.label = readout.gameObject.AddComponent<UILabel>();
+        }
+
+        /// <summary>The loading cover, the fade, pause, options, credits, offers, results and notices.</summary>
+        static void Screens(Transform root, GameUIControllerNew ui)
+        {
+            Put(ui, root, "LoadingUI");
+            ui.LoadingUI.gameObject.AddComponent<Loaddummyone>();
+            ui.LoadingUI.gameObject.AddComponent<UILabel>().text = "Loading...";
+            Put(ui, root, "blackscreen");
+            ui.blackscreen.from = 0f; ui.blackscreen.to = 1f;
+
+            Panel(ui, root, "PauseBG", null);
+            Transform pause = Panel(ui, root, "PauseUI", "PAUSED: ContinueBtn, optionsBtn, exitBtn");
+            Put(ui, pause, "ContinueBtn optionsBtn exitBtn");
+
+            Transform options = Win(ui, root, "optionsUI", "OPTIONS: MusicBtn, SfxBtn, controllBtn (buttons/slider), CreditsBtn, optionsCloseBtn");
+            Put(ui, options, "MusicBtn SfxBtn controllBtn CreditsBtn optionsCloseBtn musicselect sfxselect selectsprite");
+            CityReadout toggles = Obj("settings", options).AddComponent<CityReadout>();
+            toggles.label = toggles.gameObject.AddComponent<UILabel>();
+            toggles.settings = true;
+            Transform credits = Win(ui, root, "creditsUI", "CREDITS");
+            Put(ui, credits, "creditsclose");
+
+            Transform offer = Panel(ui, root, "TaskChoiceUI", "ONLINE ORDER");
+            ui.TaskChoiceUI.from = Parked;
+            Put(ui, offer, "choicetext AcceptTaskBtn GiveUpTaskBtn");
+            Transform hail = Panel(ui, root, "TaxiChoiceui", "TAXI");
+            ui.TaxiChoiceui.from = Parked;
+            Put(ui, hail, "taxichoiceuilabel accepttaxibtn giveuptaxibtn");
+
+            Transform over = Win(ui, root, "GameOverUI", "RESULT");
+            Put(ui, over, "ResultName ExpAdd CashAdd SuccessFlag SuccessRing FailFlag warningFlag warningLabel GameOverBackBtn");
+            Put(ui, over, "gamepasscash gamepassexp gamepassflag npchitcash npchitexp npchitflag carrubcash carrubexp carrubflag perfectdrcash perfectdrexp perfectdrflag");
+            Transform taxi = Win(ui, root, "gameoverui_taxi", "TAXI RESULT");
+            Put(ui, taxi, "allpersonnum allmoney_taxi allexp_taxi onlinepernum onlinecash onlineexp offlinepernum offlinecash offlineexp taxiwarningflag taxiwarnlabel taxi_exitbtn");
+            Transform free = Win(ui, root, "gameoverUIfree", "FREE ROAM RESULT: distance and time");
+            Put(ui, free, "dislabel gametimelabel freewarningflag freewarnreason freeexitbtn");
+
+            Transform money = Panel(ui, root, "popmoneyobj", null);
+            ui.popmoneyani = money.gameObject.AddComponent<Animation>();
+            Put(ui, money, "rewardlabel conlabel popmoney_okbtn");
+            Panel(ui, root, "npcitemobj", null);
+            ui.npcitemalpha = (TweenAlpha)Add(ui.npcitemobj.gameObject, typeof(TweenAlpha));
+            Put(ui, ui.npcitemobj, "npcitemtext");
+            Panel(ui, root, "caritemobj", null);
+            ui.caritemalpha = (TweenAlpha)Add(ui.caritemobj.gameObject, typeof(TweenAlpha));
+            Put(ui, ui.caritemobj, "caritemtext");
+
+            Put(ui, root, "oldUIcam minimapUIcam");
+            ui.minimapUIcam.SetActive(false);
+        }
+
+        /// <summary>
+        /// The modes' scene values that every round needs: UberModeController.Start picks one of
+        /// five pickup zones (each under a guest's object); they wait hidden until an order.
+        /// </summary>
+        static void ModeData(GameController game)
+        {
+            UberModeController uber = game.UberMode;
+            uber.startpoints = new Checkcollider[5];
+            for (int i = 0; i < 5; i++)
+            {
+                GameObject guest = Obj("uberguest" + i, uber.transform, false);
+                guest.transform.position = new Vector3(-1000 - 10 * i, 0, -1000);
+                uber.startpoints[i] = Obj("startpoint" + i, guest.transform).AddComponent<Checkcollider>();
+            }
+        }
+
+        /// <summary>The level tables (five levels each), filled by ReadTaskData's readers from "task".</summary>
+        static void TaskTables(GameController game)
+        {
+            game.ExpressMode.exptaskleveldata = new expresstasklevel[5];
+            game.UberMode.ubertaskleveldata = new Ubertasklevel[5];
+            game.TaxiMode.taxitaskleveldata = new taxitasklevel[5];
+            game.TaxiMode.ubertaskleveldata = new Ubertasklevel[5];
+            game.TakeoutMode.takeouttaskleveldata = new takeouttasklevel[5];
+            for (int i = 0; i < 5; i++)
+            {
+                game.ExpressMode.exptaskleveldata[i] = new expresstasklevel();
+                game.UberMode.ubertaskleveldata[i] = new Ubertasklevel();
+                game.TaxiMode.taxitaskleveldata[i] = new taxitasklevel();
+                game.TaxiMode.ubertaskleveldata[i] = new Ubertasklevel();
+                game.TakeoutMode.takeouttaskleveldata[i] = new takeouttasklevel();
+            }
+            ReadTaskData data = Obj("ReadTaskData", null).AddComponent<ReadTaskData>();
+            data.fileName = "task";
+            data.Expinstance = game.ExpressMode;
+            data.Uberinstance = game.UberMode;
+            data.Taxiinstance = game.TaxiMode;
+            data.Takeinstance = game.TakeoutMode;
+            data.ReadExpFile();
+            data.ReadUberFile();
+            data.ReadTaxiFile();
+            data.ReadTakeoutFile();
+        }
+    }
+
+    /// <summary>
+    /// The host's own stand-in for being off screen (not a game script): a panel that the game
+    /// hides by moving it far away keeps its labels out of `show` while it is there.
+    /// </summary>
+    public class OffScreen : MonoBehaviour
+    {
+        void LateUpdate()
+        {
+            bool on = Mathf.Abs(transform.localPosition.x) < 1000f && Mathf.Abs(transform.localPosition.y) < 1000f;
+            foreach (UILabel l in GetComponentsInChildren<UILabel>(true)) l.enabled = on;
+        }
+    }
+
+    /// <summary>
+    /// The host's own read-out (not a game script): writes into its label what the screen shows
+    /// only as pictures, so that `show` can print it: the car's speed, place and heading, the
+    /// distance and time driven, the camera, the controls, the crashes and the sounds playing; or
+    /// the options' toggles.
+    /// </summary>
+    public class CityReadout : MonoBehaviour
+    {
+        public UILabel label;
+        public bool settings;
+
+        void LateUpdate()
+        {
+            if (settings)
+            {
+                label.text = "music " + (GlobalInf.ismusic ? "on" : "off") + ", sound " + (GlobalInf.issfx ? "on" : "off")
+                    + ", control " + (GlobalInf.carCtrlType == CARCTRLTYPE.SLIDE ? "slider" : "buttons");
+                return;
+            }
+            PlayerCarController car = PlayerCarController.instance;
+            if (car == null) return;
+            Vector3 p = car.m_transform.position;
+            int t = FreeModeController.instance == null ? 0 : (int)FreeModeController.instance.gameruntime;
+            GameModeController mode = GameController.instance == null ? null : GameController.instance.curMode;
+            Color c = car.caroutmaterial.GetColor("_Color");
+            label.text = car.name.Replace("(Clone)", "") + " (colour " + c.r.ToString("0.##") + "," + c.g.ToString("0.##") + "," + c.b.ToString("0.##")
+                + ", top " + car.maxSpeed + ", acc " + car.maxTorque + ", steer " + car.maxSteerAngle + "/" + car.maxSpeedSteerAngle + ") " + Mathf.RoundToInt(car.currentSpeed) + " km/h at (" + p.x.ToString("0.0") + ", " + p.z.ToString("0.0")
+                + ") heading " + Mathf.RoundToInt(car.m_transform.eulerAngles.y) + (car.isbrake ? " held" : "")
+                + "; " + car.driveDistance + " M in " + t / 60 + ":" + (t % 60).ToString("00")
+                + "; camera " + (CarCamera.instance != null && CarCamera.instance.enabled ? "chase" : "fixed") + " yaw " + (Camera.main == null ? 0 : Mathf.RoundToInt(Camera.main.transform.eulerAngles.y))
+                + "; control " + (GlobalInf.carCtrlType == CARCTRLTYPE.SLIDE ? "slider" : "buttons")
+                + "; crashes " + (mode == null ? 0 : mode.CrashCarNum) + " cars, " + (mode == null ? 0 : mode.CrashPersonNum) + " people"
+                + (Time.timeScale == 0f ? "; time stopped" : "") + "; sound:" + Playing();
+        }
+
+        static string Playing()
+        {
+            AudioController a = AudioController.instance;
+            if (a == null) return " none";
+            string s = "";
+            if (a.CityBg.isPlaying) s += " city music";
+            if (a.CarEngine.isPlaying) s += " engine(pitch " + a.CarEngine.pitch.ToString("0.00") + ")";
+            if (a.CarStart.isPlaying) s += " start";
+            if (a.CarBrake.isPlaying) s += " brake";
+            if (a.CarCrashCar.isPlaying) s += " crash";
+            return s == "" ? " none" : s;
         }
     }
 }

@@ -254,6 +254,26 @@ public class PlayerCarController : MonoBehaviour
     }
 
     /// <summary>
+    /// A hit on an AI car (layer "AICar") plays the crash sound and counts against the round's
+    /// clean-driving bonus; pedestrians and guests count their own hits.
+    /// </summary>
+    void OnCollisionEnter(Collision other)
+    {
+        if (other.gameObject.layer != LayerMask.NameToLayer("AICar"))
+        {
+            return;
+        }
+        if (AudioController.instance != null)
+        {
+            AudioController.instance.play(AudioType.CAR_CRASH_CAR);
+        }
+        if (GameController.instance != null && GameController.instance.curMode != null)
+        {
+            GameController.instance.curMode.CrashCarNum++;
+        }
+    }
+
+    /// <summary>
     /// -1 full left to 1 full right, from the slider or the arrow buttons as the control setting
     /// says.
     /// </summary>
