@@ -23,6 +23,8 @@ public class FPS : MonoBehaviour
     void Update()
     {
 
+        // While paused (time scale 0) there is no frame time; timeScale / deltaTime would be NaN.
+        if (Time.deltaTime == 0) return;
         timeleft -= Time.deltaTime;
         // Sums instantaneous rates and averages them per interval. At timeScale 0.5, 60 real fps
         // reads 30.
