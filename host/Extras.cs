@@ -16,9 +16,10 @@ namespace Host
     public static class Extras
     {
         /// <summary>Corner of the editor tools' block maps: far from the city's roads.</summary>
-        public static readonly Vector3 EditorArea = new Vector3(5000, 0, 5000);
-        /// <summary>The building prefabs of the editor's pools (Resources paths).</summary>
-        public static readonly string[] BuildingPrefabs = { "editorbuilding/house", "editorbuilding/shop" };
+        static readonly Vector3 EditorArea = new Vector3(5000, 0, 5000);
+        /// <summary>The building prefabs of the editor's pools (Resources paths), registered with
+        /// the scene that uses them.</summary>
+        static readonly string[] BuildingPrefabs = { "editorbuilding/house", "editorbuilding/shop" };
 
         static GameObject Obj(string name, Transform parent)
         {
