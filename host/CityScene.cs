@@ -2,7 +2,8 @@
 // (GameUIControllerNew), the guide's controller, the save, the car state, the pools, the sounds,
 // the chase camera with its view switch and rotate area, the loading cover, and ReadTaskData, whose
 // readers fill the modes' level tables from Resources/TXTDATA/task.txt as the editor did. The roads,
-// the minimap and the city manager come from RoadGrid, the pedestrians from People. Screens that
+// the minimap and the city manager come from RoadGrid, the pedestrians from People, what the
+// task modes move about (guests, zones, flags, the tutorial) from ModeProps. Screens that
 // the game moves off screen start at (2000,2000,0); those it switches on start inactive. Every
 // button carries a label "[tap]" so that `show` lists the buttons one can tap.
 using System.Reflection;
@@ -119,7 +120,6 @@ namespace Host
 
             Hud(root, game, ui);
             Screens(root, ui);
-            ModeData(game);
             TaskTables(game);
 
             if (extra != null) extra();
@@ -216,22 +216,6 @@ namespace Host
 
             Put(ui, root, "oldUIcam minimapUIcam");
             ui.minimapUIcam.SetActive(false);
-        }
-
-        /// <summary>
-        /// The modes' scene values that every round needs: UberModeController.Start picks one of
-        /// five pickup zones (each under a guest's object); they wait hidden until an order.
-        /// </summary>
-        static void ModeData(GameController game)
-        {
-            UberModeController uber = game.UberMode;
-            uber.startpoints = new Checkcollider[5];
-            for (int i = 0; i < 5; i++)
-            {
-                GameObject guest = Obj("uberguest" + i, uber.transform, false);
-                guest.transform.position = new Vector3(-1000 - 10 * i, 0, -1000);
-                uber.startpoints[i] = Obj("startpoint" + i, guest.transform).AddComponent<Checkcollider>();
-            }
         }
 
         /// <summary>The level tables (five levels each), filled by ReadTaskData's readers from "task".</summary>

@@ -16,7 +16,7 @@ namespace Host
             PlayerPrefs.filePath = prefsPath;
             Engine.RegisterScene(0, LoadingScene.Build);
             Engine.RegisterScene(1, () => { MenuScene.Build(); Extras.Menu(); });
-            Engine.RegisterScene(2, () => { CityScene.Build(); RoadGrid.Build(); People.Build(); Extras.City(); });
+            Engine.RegisterScene(2, () => { CityScene.Build(); RoadGrid.Build(); People.Build(); ModeProps.Build(); Extras.City(); });
             Prefabs.Register();
             RoadGrid.RegisterPrefabs();
             People.RegisterPrefabs();
