@@ -18,6 +18,14 @@ public class RoadTests
     /// </summary>
     static void City(Quality quality = Quality.High)
     {
+        // A new run of the program: no singleton of an earlier run is left.
+        List<System.Type> types = new List<System.Type>(typeof(Minimap).Assembly.GetTypes());
+        types.Add(typeof(MonoInstance<AudioController>));
+        foreach (System.Type t in types)
+        {
+            System.Reflection.FieldInfo f = t.ContainsGenericParameters ? null : t.GetField("instance", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
+            if (f != null && typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+        }
         SetQuality(quality);
         Game.Boot(System.IO.Path.GetTempFileName());
         GameController.ModeTypeInit(GAMEMODE.FREE, 0, 0, 0);
