@@ -105,6 +105,7 @@ public class RoadTests
         Assert.False(camObj.activeSelf);
         if (HasCar)
         {
+            PlayerCarController.instance.m_transform.position = new Vector3(150, 0, 103);
             GameUIControllerNew.instance.OnClickminimapBtn(null);
             Game.Do("wait 1");
             Assert.True(GameController.instance.curMode.timestop);
@@ -206,7 +207,9 @@ public class RoadTests
         GameObject hit = pool.enableList.Find(l => l.transform.position.x < 121 && l.transform.position.x > 119);
         GameObject brushed = pool.enableList.Find(l => l.transform.position.x > 159 && l.transform.position.x < 161);
         Assert.NotNull(hit.GetComponent<Rigidbody>());
+        Assert.True((hit.transform.position - RoadGrid.LightSpots[0]).magnitude > 1, "knocked over: " + hit.transform.position);
         Assert.Null(brushed.GetComponent<Rigidbody>());
+        Assert.Equal(RoadGrid.LightSpots[1], brushed.transform.position);
         Game.Do("wait 2.5");
         Assert.True(hit.activeSelf);
         Game.Do("wait 1");
