@@ -18,18 +18,6 @@ public class CityTests : IDisposable
     static bool Active(string name) { return Game.Find(name) != null; }
 
     /// <summary>
-    /// Until the roads part is merged, the city branch has no CitySenceController and no route
-    /// finder prefab; this adds the bare objects GameController needs (CitySenceController with a
-    /// VirtualminiMapController, and graphdata/FindWayEdit with a Findwayedit).
-    /// </summary>
-    static void BareCity()
-    {
-        CitySenceController city = new GameObject("CitySenceController").AddComponent<CitySenceController>();
-        city.virtualMapController = new GameObject("VirtualminiMapController").AddComponent<VirtualminiMapController>();
-        Engine.RegisterPrefab("graphdata/FindWayEdit", () => new GameObject("FindWayEdit").AddComponent<Findwayedit>().gameObject);
-    }
-
-    /// <summary>
     /// Into the city as the menu sends a player there (ModeUIcontroller.OnClickContinueBtn): free
     /// roam in car index car with the given stats and colour, through scene 0; loaded stops once
     /// scene 2 is built, else it waits for the loading cover to go.
@@ -45,7 +33,6 @@ public class CityTests : IDisposable
         GlobalInf.carCtrlType = CARCTRLTYPE.BUTTON;
         GlobalInf.ismusic = true; GlobalInf.issfx = true;
         Loaddummyone.progress = 0;
-        CityScene.extra = BareCity;
         string prefs = System.IO.Path.GetTempFileName();
         System.IO.File.Delete(prefs);
         Game.Boot(prefs);
@@ -58,7 +45,7 @@ public class CityTests : IDisposable
         if (loaded) Do("wait 5");
     }
 
-    public void Dispose() { CityScene.extra = null; Time.timeScale = 1; GlobalInf.carCtrlType = CARCTRLTYPE.BUTTON; }
+    public void Dispose() { Time.timeScale = 1; GlobalInf.carCtrlType = CARCTRLTYPE.BUTTON; }
 
     // ---------------------------------------------------------------- 1. loading into the city
     [Fact]
