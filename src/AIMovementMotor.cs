@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Moves a pedestrian each physics step along movementDirection at speed units per second. A zero
-/// direction or speed stands still. With a Rigidbody the body's velocity is set, keeping its fall;
-/// without one the transform is moved.
+/// The pedestrian's legs: each physics step it moves its body along movementDirection (level, any
+/// length) at speed units per second. A zero direction or speed stands still. With a Rigidbody the
+/// body's velocity is set, keeping its fall; without one the transform is moved.
 /// </summary>
 public class AIMovementMotor : MonoBehaviour {
 
@@ -11,24 +11,27 @@ public class AIMovementMotor : MonoBehaviour {
 	public float speed;
 
 	private Transform m_transform;
+	private Rigidbody m_rigidbody;
 	private Vector3 move;
 
 	void Awake()
 	{
 		m_transform = transform;
+		m_rigidbody = rigidbody;
 	}
 
 	void FixedUpdate()
 	{
-		move = movementDirection * speed;
-		if (rigidbody != null)
+		move = movementDirection;
+		move.y = 0;
+		move = move.normalized * speed;
+		if (m_rigidbody != null)
 		{
-			move.y = rigidbody.velocity.y;
-			rigidbody.velocity = move;
+			move.y = m_rigidbody.velocity.y;
+			m_rigidbody.velocity = move;
 		}
 		else
 		{
-			move.y = 0;
 			m_transform.position += move * Time.deltaTime;
 		}
 	}

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A pedestrian stepping aside for endTime seconds, then going back to the state it interrupted.
+/// A pedestrian stepping aside. AIController.DodgeStateCheck sends it back to the state it
+/// interrupted once sumTime reaches endTime.
 /// </summary>
 [System.Serializable]
 public class DodgeState : STATEInstance
@@ -15,17 +16,6 @@ public class DodgeState : STATEInstance
         if (anima != null && animaClip != null && animaIndex < animaClip.Length)
         {
             anima.CrossFade(animaClip[animaIndex].name);
-        }
-    }
-
-    public override void MyUpdate()
-    {
-        base.MyUpdate();
-        // AIController.DodgeStateCheck does the same on its every-fourth-frame check; doing it here
-        // as well ends the dodge on the frame endTime is reached. A dead walker stays dead.
-        if (sumTime >= endTime && ai != null && !ai.dieFlag && ai.curState == this && ai.preState != null && ai.preState != this)
-        {
-            ai.ChangeState(ai.preState.stateName);
         }
     }
 }

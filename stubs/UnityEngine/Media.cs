@@ -269,6 +269,7 @@ namespace UnityEngine
             foreach (AnimationClip k in clips) if (k != null && k.name == name) c = k;
             if (c == null && clip != null && clip.name == name) c = clip;
             s = new AnimationState { owner = this, name = name, clip = c ?? new AnimationClip(name) };
+            s.wrapMode = s.clip.wrapMode;   // as in Unity, a state starts with its clip's wrap mode
             states[name] = s;
             return s;
         }

@@ -306,6 +306,8 @@ namespace UnityEngine
             foreach (Collider c in Colliders())
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                // As in Unity, a ray that starts inside a collider does not hit that collider.
+                if (c.IsSphere ? (origin - c.WorldCenter).sqrMagnitude < c.WorldHalf.x * c.WorldHalf.x : c.bounds.Contains(origin)) continue;
                 float d;
                 if (c.IsSphere)
                 {
