@@ -24,7 +24,6 @@ namespace Host
 
             NPCPoolController pool = new GameObject("NPCPoolController").AddComponent<NPCPoolController>();
             pool.citycon = city;
-            pool.CurPhonetypeAINum = 10;
             pool.npcObjPrefabs = new List<AIController>();
             foreach (string path in Walkers)
             {
@@ -149,7 +148,6 @@ namespace Host
             for (int i = 0; i < Ragdolls; i++) pool.npcRagdollList.Add(Ragdoll(go.transform, "ragdoll" + i));
             pool.kuaidiRagdoll = Ragdoll(go.transform, "kuaidiRagdoll");
             pool.fuwushengRagdoll = Ragdoll(go.transform, "fuwushengRagdoll");
-            pool.temp = pool.npcRagdollList[0];
             return go;
         }
     }

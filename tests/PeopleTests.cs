@@ -19,10 +19,11 @@ public class PeopleTests : System.IDisposable
         Screen.width = 1280; Screen.height = 720; SystemInfo.systemMemorySize = 2048; SystemInfo.graphicsMemorySize = 512;
         GlobalInf.hasInit = false;
         GlobalInf.ismusic = true; GlobalInf.issfx = true;
+        GuestAnimation.iscalltaxi = true;
     }
 
-    /// <summary>A new run in the city in mode, on a device of quality q (kept until Dispose); the pool emptied.</summary>
-    static void City(Quality q = Quality.High, GAMEMODE mode = GAMEMODE.FREE)
+    /// <summary>A new run in the city in mode, on a device of quality q (kept until Dispose); unless spawner, the city's spawner is stopped and the pool emptied.</summary>
+    static void City(Quality q = Quality.High, GAMEMODE mode = GAMEMODE.FREE, bool spawner = false)
     {
         foreach (System.Type t in typeof(AIController).Assembly.GetTypes())
         {
@@ -45,6 +46,7 @@ public class PeopleTests : System.IDisposable
         Engine.LoadSceneNow(0);
         Game.Do("wait 5");
         Assert.Equal(2, Application.loadedLevel);
+        if (spawner) return;
         if (CitySenceController.instance != null) CitySenceController.instance.enabled = false;
         foreach (AIController ai in Pool.enableAIList.ToArray()) Pool.RecycleAI(ai);
     }
@@ -168,7 +170,13 @@ public class PeopleTests : System.IDisposable
             for (int i = 0; i < 4; i++)
             {
                 AIController ai = ais[i];
-                if (ai.curRoadPoint != last[i]) { passed[i]++; last[i] = ai.curRoadPoint; }
+                if (ai.curRoadPoint != last[i])
+                {
+                    // A point counts as passed on its cross line only (either way along the road).
+                    if (last[i] != null) Assert.True(Mathf.Abs(Vector3.Dot(ai.transform.position - last[i].position, last[i].forward)) < 1.1f);
+                    passed[i]++;
+                    last[i] = ai.curRoadPoint;
+                }
                 float v = Flat(ai.rigidbody.velocity);
                 if (ai.curState.stateName == AISTATE.IDLE && ai.curState.sumTime > 0.5f)
                 {
@@ -322,7 +330,49 @@ public class PeopleTests : System.IDisposable
         Assert.Contains("No car rubbed!", Game.Show());
     }
 
+    [Fact]
+    public void AfterTheMergePedestriansComeOutNearTheCarUpToTheCap()
+    {
+        City(Quality.Low, GAMEMODE.FREE, true);
+        if (!Merged) return;
+        Game.Do("wait 10");
+        Vector3 car = PlayerCarController.instance.m_transform.position;
+        Assert.InRange(Pool.enableAIList.Count, 1, 7);
+        foreach (AIController ai in Pool.enableAIList)
+        {
+            Assert.True((ai.transform.position - car).sqrMagnitude <= Pool.NPCRecycleDIstance);
+            foreach (AIController other in Pool.enableAIList) Assert.True(other == ai || (other.transform.position - ai.transform.position).sqrMagnitude > 1f);
+        }
+    }
+
     // ---------------------------------------------------------------- the rules
+    [Fact]
+    public void EveryBodyHasItsRagdollsBones()
+    {
+        City();
+        RagDollPool pool = RagDollPool.instance;
+        foreach (AIController ai in Pool.npcObjPrefabs) SameBones(ai.anima.transform, pool.GetNpcRagdoll(ai.ragdollindex));
+        foreach (GameObject go in Engine.SceneObjects())
+        {
+            foreach (GuestAnimation g in go.GetComponents<GuestAnimation>()) SameBones(g.anima.transform, pool.GetGuestRagdoll(g.ragdollnum));
+            foreach (DesMan d in go.GetComponents<DesMan>()) SameBones(d.anima.transform, pool.GetGuestRagdoll(d.ragdollnum));
+            foreach (ExpressMan e in go.GetComponents<ExpressMan>()) SameBones(e.boot, pool.GetkeypersonRagdoll(e.iskuaidi));
+        }
+    }
+
+    /// <summary>SetChildPos pairs children by index: the trees must have one shape (a ragdoll out of range means the "die" clip).</summary>
+    static void SameBones(Transform body, GameObject ragdoll)
+    {
+        if (ragdoll != null) Assert.Equal(Shape(body), Shape(ragdoll.transform));
+    }
+
+    static string Shape(Transform t)
+    {
+        string s = "(";
+        foreach (Transform c in t) s += Shape(c);
+        return s + ")";
+    }
+
     [Fact]
     public void KillSpeeds()
     {
