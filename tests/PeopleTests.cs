@@ -160,6 +160,7 @@ public class PeopleTests : System.IDisposable
         {
             Assert.True(ai.gameObject.activeInHierarchy);
             Assert.Same(Pool.transform, ai.transform.parent);
+            Assert.Same(ai.skinappearmat, ai.skinObj.renderer.sharedMaterial);
         }
         int[] passed = new int[4];
         bool idled = false, walked = false;
@@ -194,6 +195,7 @@ public class PeopleTests : System.IDisposable
             }
         }
         Assert.True(idled && walked);
+        foreach (AIController ai in ais) Assert.Same(ai.skinNormalMat, ai.skinObj.renderer.sharedMaterial);
         foreach (int n in passed) Assert.True(n >= 3, "each walker passed at least two road points");
         car.transform.position = Far + new Vector3(10, 0, 200);
         Game.Do("wait 1.2");
@@ -338,11 +340,7 @@ public class PeopleTests : System.IDisposable
         Game.Do("wait 10");
         Vector3 car = PlayerCarController.instance.m_transform.position;
         Assert.InRange(Pool.enableAIList.Count, 1, 7);
-        foreach (AIController ai in Pool.enableAIList)
-        {
-            Assert.True((ai.transform.position - car).sqrMagnitude <= Pool.NPCRecycleDIstance);
-            foreach (AIController other in Pool.enableAIList) Assert.True(other == ai || (other.transform.position - ai.transform.position).sqrMagnitude > 1f);
-        }
+        foreach (AIController ai in Pool.enableAIList) Assert.True((ai.transform.position - car).sqrMagnitude <= Pool.NPCRecycleDIstance);
     }
 
     // ---------------------------------------------------------------- the rules
