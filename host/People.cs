@@ -1,6 +1,6 @@
 // Scene 2's pedestrians: the pool's pedestrian prefabs and the ragdoll pool prefab. Every body and
 // ragdoll is built by Body, so ragdoll bones pair with the body's by index (SetChildPos); the
-// city's guests, recipients and key persons use Body for their models too.
+// city's guests, recipients and key persons need their models from AnimatedBody too.
 using System.Collections.Generic;
 using UnityEngine;
 
