@@ -9,6 +9,9 @@ namespace Host
         /// <summary>The car prefabs under Resources/PlayerCar, in GameController.carname's order.</summary>
         public static readonly string[] CarNames = { "TaxiCar", "ExpressCar", "xiaojiaoche", "Sportscar2", "Sportscar0", "Sportscar1", "Armoredcar", "Sportscar3" };
 
+        /// <summary>Where a car starts: on the road that runs north from the crossing at (100, 100).</summary>
+        public static readonly Vector3 Start = new Vector3(100f, 0f, 150f);
+
         public static void Register()
         {
             MenuScene.RegisterPrefabs();
@@ -29,6 +32,7 @@ namespace Host
         static GameObject Car(string name)
         {
             GameObject go = new GameObject(name);
+            go.transform.position = Start;
             go.tag = "Player";
             go.layer = LayerMask.NameToLayer("PlayerCar");
             PlayerCarController car = go.AddComponent<PlayerCarController>();

@@ -11,7 +11,7 @@ public class CityTests : IDisposable
 {
     static PlayerCarController Car { get { return PlayerCarController.instance; } }
     static GameUIControllerNew Ui { get { return GameUIControllerNew.instance; } }
-    static Vector3 Pos { get { return Car.m_transform.position; } }
+    static Vector3 Pos { get { return Car.m_transform.position - Prefabs.Start; } }
     static float Heading { get { return Car.m_transform.eulerAngles.y; } }
 
     static void Do(params string[] lines) { foreach (string l in lines) Assert.Equal("", Game.Do(l)); }
@@ -319,11 +319,12 @@ public class CityTests : IDisposable
         Assert.InRange(Car.driveDistance, (int)(forward + back) - 1, (int)(forward + back));
     }
 
+    /// <summary>A box on layer at at, measured from the car's start.</summary>
     static GameObject Block(string layer, Vector3 at)
     {
         GameObject go = new GameObject("block");
         go.layer = LayerMask.NameToLayer(layer);
-        go.transform.position = at;
+        go.transform.position = Prefabs.Start + at;
         go.AddComponent<BoxCollider>().size = new Vector3(2, 1.5f, 4);
         return go;
     }

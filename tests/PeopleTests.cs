@@ -78,19 +78,13 @@ public class PeopleTests : System.IDisposable
         if (PlayerCarState.instance == null) new GameObject("state").AddComponent<PlayerCarState>();
     }
 
-    /// <summary>The test car at pos facing +z: it moves only as the test moves it.</summary>
+    /// <summary>The city's car at pos facing +z, its own driving off: it moves only as the test moves it.</summary>
     static PlayerCarController Car(Vector3 pos)
     {
-        GameObject go = new GameObject("testcar");
-        go.layer = LayerMask.NameToLayer("PlayerCar");
-        go.tag = "Player";
-        go.transform.position = pos;
-        BoxCollider box = go.AddComponent<BoxCollider>();
-        box.center = new Vector3(0, 0.75f, 0);
-        box.size = new Vector3(2, 1.5f, 4);
-        go.AddComponent<Rigidbody>().useGravity = false;
-        PlayerCarController car = go.AddComponent<PlayerCarController>();
+        PlayerCarController car = PlayerCarController.instance;
         car.enabled = false;
+        car.transform.position = pos;
+        car.transform.rotation = Quaternion.identity;
         return car;
     }
 
@@ -429,6 +423,8 @@ public class PeopleTests : System.IDisposable
         Assert.False(ragdoll.activeSelf);
 
         car.currentSpeed = 0;
+        Pool.disableAIList.Remove(ai);
+        Pool.disableAIList.Insert(0, ai);
         AIController again = Spawn(ring[1], ring[0], Far + new Vector3(0, 0, -5));
         Assert.Same(ai, again);
         Assert.False(again.dieFlag);
