@@ -11,23 +11,11 @@ public class CityTests : IDisposable
 {
     static PlayerCarController Car { get { return PlayerCarController.instance; } }
     static GameUIControllerNew Ui { get { return GameUIControllerNew.instance; } }
-    static Vector3 Pos { get { return Car.m_transform.position; } }
+    static Vector3 Pos { get { return Car.m_transform.position - Prefabs.Start; } }
     static float Heading { get { return Car.m_transform.eulerAngles.y; } }
 
     static void Do(params string[] lines) { foreach (string l in lines) Assert.Equal("", Game.Do(l)); }
     static bool Active(string name) { return Game.Find(name) != null; }
-
-    /// <summary>
-    /// Until the roads part is merged, the city branch has no CitySenceController and no route
-    /// finder prefab; this adds the bare objects GameController needs (CitySenceController with a
-    /// VirtualminiMapController, and graphdata/FindWayEdit with a Findwayedit).
-    /// </summary>
-    static void BareCity()
-    {
-        CitySenceController city = new GameObject("CitySenceController").AddComponent<CitySenceController>();
-        city.virtualMapController = new GameObject("VirtualminiMapController").AddComponent<VirtualminiMapController>();
-        Engine.RegisterPrefab("graphdata/FindWayEdit", () => new GameObject("FindWayEdit").AddComponent<Findwayedit>().gameObject);
-    }
 
     /// <summary>
     /// Into the city as the menu sends a player there (ModeUIcontroller.OnClickContinueBtn): free
@@ -45,7 +33,6 @@ public class CityTests : IDisposable
         GlobalInf.carCtrlType = CARCTRLTYPE.BUTTON;
         GlobalInf.ismusic = true; GlobalInf.issfx = true;
         Loaddummyone.progress = 0;
-        CityScene.extra = BareCity;
         string prefs = System.IO.Path.GetTempFileName();
         System.IO.File.Delete(prefs);
         Game.Boot(prefs);
@@ -58,7 +45,7 @@ public class CityTests : IDisposable
         if (loaded) Do("wait 5");
     }
 
-    public void Dispose() { CityScene.extra = null; Time.timeScale = 1; GlobalInf.carCtrlType = CARCTRLTYPE.BUTTON; }
+    public void Dispose() { Time.timeScale = 1; GlobalInf.carCtrlType = CARCTRLTYPE.BUTTON; }
 
     // ---------------------------------------------------------------- 1. loading into the city
     [Fact]
@@ -332,11 +319,12 @@ public class CityTests : IDisposable
         Assert.InRange(Car.driveDistance, (int)(forward + back) - 1, (int)(forward + back));
     }
 
+    /// <summary>A box on layer at at, measured from the car's start.</summary>
     static GameObject Block(string layer, Vector3 at)
     {
         GameObject go = new GameObject("block");
         go.layer = LayerMask.NameToLayer(layer);
-        go.transform.position = at;
+        go.transform.position = Prefabs.Start + at;
         go.AddComponent<BoxCollider>().size = new Vector3(2, 1.5f, 4);
         return go;
     }
