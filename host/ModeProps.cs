@@ -13,9 +13,9 @@ namespace Host
     public static class ModeProps
     {
         static readonly Vector3 Parked = new Vector3(2000, 2000, 0);
-        public const float ZoneRadius = 9f;
-        /// <summary>The guide's waiter and customer, at the kerb (12 m from the middle) of the roads x = 100 and z = 200.</summary>
-        public static readonly Vector3 GuideStart = new Vector3(112, 0, 140), GuideEnd = new Vector3(260, 0, 188);
+        public const float ZoneRadius = 6f;
+        /// <summary>The guide's waiter and customer, at the kerb (12 m from the middle) of the roads x = 200 and z = 300.</summary>
+        public static readonly Vector3 GuideStart = new Vector3(212, 0, 250), GuideEnd = new Vector3(350, 0, 288);
 
         public static readonly string[] TutorialSteps =
         {
@@ -66,15 +66,23 @@ namespace Host
             return t;
         }
 
-        /// <summary>A stop zone: a trigger sphere reaching from the kerb over the road (the person faces the road).</summary>
+        /// <summary>
+        /// A stop zone: a trigger sphere in front of the person (who faces the road) reaching to the
+        /// middle of the road; it does not reach a car that the person has just left (beside it,
+        /// facing away).
+        /// </summary>
+        static List<Checkcollider> zones;
+
         static Checkcollider Zone(Transform parent, string name)
         {
             GameObject go = Obj(name, parent);
             SphereCollider s = go.AddComponent<SphereCollider>();
             s.isTrigger = true;
             s.radius = ZoneRadius;
-            s.center = new Vector3(0, 1, 5);
-            return go.AddComponent<Checkcollider>();
+            s.center = new Vector3(0, 1, ZoneRadius);
+            Checkcollider c = go.AddComponent<Checkcollider>();
+            zones.Add(c);
+            return c;
         }
 
         /// <summary>A drop-off point without a person: a trigger sphere at the kerb, as wide as the road's half.</summary>
@@ -84,7 +92,9 @@ namespace Host
             SphereCollider s = go.AddComponent<SphereCollider>();
             s.isTrigger = true;
             s.radius = 12f;
-            return go.AddComponent<Checkcollider>();
+            Checkcollider c = go.AddComponent<Checkcollider>();
+            zones.Add(c);
+            return c;
         }
 
         /// <summary>A person standing on their feet: collider and Rigidbody on the root, the animated model (People.AnimatedBody), the ring above.</summary>
@@ -95,7 +105,7 @@ namespace Host
             box.center = new Vector3(0, 0.9f, 0);
             box.size = new Vector3(0.6f, 1.8f, 0.6f);
             go.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
-            anima = Obj("model", go.transform).AddComponent<Animation>();  //TEMP until People lands
+            anima = People.AnimatedBody(go.transform, "model", go.layer);
             ring = Obj("ringflag", go.transform).transform;
             ring.localPosition = new Vector3(0, 2.5f, 0);
             return go;
@@ -110,7 +120,7 @@ namespace Host
             g.anima = anima;
             g.ringflag = ring;
             g.isgirl = n % 2 == 1;
-            g.ragdollnum = 4 + n % 2;
+            g.ragdollnum = People.Walkers.Length + n % 2;
             return Zone(go.transform, name + "zone");
         }
 
@@ -123,7 +133,7 @@ namespace Host
             d.anima = anima;
             d.ringflag = ring.gameObject;
             d.isgirl = n % 2 == 1;
-            d.ragdollnum = 4 + n % 2;
+            d.ragdollnum = People.Walkers.Length + n % 2;
             MeshRenderer boxmesh = Obj("box", go.transform).AddComponent<MeshRenderer>();
             boxmesh.enabled = false;
             d.boxmesh = boxmesh;
@@ -172,6 +182,7 @@ namespace Host
             Minimap minimap = Object.FindObjectOfType<Minimap>();
             minimapCamera big = Object.FindObjectOfType<minimapCamera>();
             Transform hud = ui.CarUI.transform;
+            zones = new List<Checkcollider>();
 
             // The task clock and the delivery counter of the timed modes, on the HUD.
             GameObject timeObj = Obj("timelimitObj", hud, false);
@@ -217,6 +228,10 @@ namespace Host
 
             Guide(game.GuideMode, minimap, big);
             Tutorial(Object.FindObjectOfType<FirstUIcontroller>(), ui, hud.parent);
+
+            ModeReadout readout = Obj("stops", hud).AddComponent<ModeReadout>();
+            readout.label = readout.gameObject.AddComponent<UILabel>();
+            readout.zones = zones.ToArray();
         }
 
         static void Taxi(TaxiModeController taxi, Minimap minimap, minimapCamera big)
@@ -249,7 +264,7 @@ namespace Host
             uber.hintcontent = new[] { "The guest has gone.", "Pick the guest up at the flag before time runs out.", "Take the guest to the flag before time runs out." };
         }
 
-        /// <summary>The guide's waiter on the road x = 100 and its customer on the road z = 200, both facing the road.</summary>
+        /// <summary>The guide's waiter on the road x = 200 and its customer on the road z = 300, both facing the road.</summary>
         static void Guide(GuideModeController guide, Minimap minimap, minimapCamera big)
         {
             guide.takeoutman = KeyPerson("guidewaiter", false);
@@ -345,6 +360,32 @@ namespace Host
             if (shown || cover.activeSelf) return;
             shown = true;
             if (!hud.activeSelf) hud.SetActive(true);
+        }
+    }
+
+    /// <summary>
+    /// The host's own read-out (not a game script): the stops the player can see in the street (a
+    /// person with the ring above, or a drop-off marker), each with where it stands and how far it
+    /// is from the car, so that `show` can print what the screen and the minimap show as pictures.
+    /// </summary>
+    public class ModeReadout : MonoBehaviour
+    {
+        public UILabel label;
+        public Checkcollider[] zones;
+
+        void LateUpdate()
+        {
+            PlayerCarController car = PlayerCarController.instance;
+            string s = "";
+            foreach (Checkcollider z in zones)
+            {
+                if (z == null || !z.gameObject.activeInHierarchy || !z.collider.enabled) continue;
+                Transform t = z.transform.parent != null ? z.transform.parent : z.transform;
+                Vector3 p = t.position;
+                s += (s == "" ? "" : "; ") + t.name + " at (" + Mathf.RoundToInt(p.x) + ", " + Mathf.RoundToInt(p.z) + ")";
+                if (car != null) s += " " + Mathf.RoundToInt(Vector3.Distance(p, car.m_transform.position)) + " m";
+            }
+            label.text = s;
         }
     }
 }

@@ -1,0 +1,285 @@
+// Issue 7: the task modes, each started from the menu as a player starts it and run through the
+// host's scenes and commands (taxi, online ride, parcel and meal delivery, the guided first play,
+// the results saved and shown back in the menu, quitting); then the rules they rest on (the time
+// allowance, the grading, rewards by result and crashes, level up). Tests stand the car still
+// beside a stop as a player arriving there would.
+using System;
+using Host;
+using UnityEngine;
+using Xunit;
+
+public class ModeTests : IDisposable
+{
+    static PlayerCarController Car { get { return PlayerCarController.instance; } }
+    static GameController GC { get { return GameController.instance; } }
+    static void Do(params string[] lines) { foreach (string l in lines) Assert.Equal("", Game.Do(l)); }
+    static bool Active(string name) { return Game.Find(name) != null; }
+    static int Pref(string key) { return PlayerPrefs.GetInt(key, -99); }
+
+    static string NewSave() { string p = System.IO.Path.GetTempFileName(); System.IO.File.Delete(p); return p; }
+
+    /// <summary>A new run of the program on the save prefs with seed (key, value pairs) added, menu shown.</summary>
+    static void Launch(string prefs, params object[] seed)
+    {
+        foreach (Type t in new[] { typeof(ModeUIcontroller), typeof(popupUIController), typeof(GuideUIController), typeof(AchievementController),
+                 typeof(PlayerPrefsController), typeof(taskdatacontroller), typeof(UIinitController), typeof(Curvemove),
+                 typeof(GameController), typeof(GameUIControllerNew), typeof(FirstUIcontroller), typeof(prefsgamecon), typeof(PlayerCarState),
+                 typeof(PlayerCarController), typeof(FreeModeController), typeof(TaxiModeController), typeof(UberModeController),
+                 typeof(ExpressModeController), typeof(TakeoutModeController), typeof(GuideModeController), typeof(CitySenceController),
+                 typeof(VirtualminiMapController), typeof(Findwayedit), typeof(MonoInstance<AudioController>) })
+            t.GetField("instance").SetValue(null, null);
+        Time.timeScale = 1;
+        GlobalInf.carCtrlType = CARCTRLTYPE.BUTTON;
+        Loading.loadlevel = 1;
+        ModeUIcontroller.showUI = 0;
+        Loaddummyone.progress = 0;
+        GameUIControllerNew.adshowtimes = 0;
+        GuestAnimation.iscalltaxi = true;
+        PlayerPrefs.Save();
+        PlayerPrefs.filePath = prefs;
+        for (int i = 0; i < seed.Length; i += 2)
+        {
+            if (seed[i + 1] is int v) PlayerPrefs.SetInt((string)seed[i], v);
+            else PlayerPrefs.SetString((string)seed[i], (string)seed[i + 1]);
+        }
+        PlayerPrefs.Save();
+        Game.Boot(prefs);
+        Game.Do("wait 5");
+    }
+
+    /// <summary>A save past the menu's tutorials with the given extra values, menu shown.</summary>
+    static string Played(params object[] seed)
+    {
+        string p = NewSave();
+        object[] all = new object[seed.Length + 6];
+        new object[] { "FirstTime", 0, "mainsecond", 0, "modefirsttime", 0 }.CopyTo(all, 0);
+        seed.CopyTo(all, 6);
+        Launch(p, all);
+        return p;
+    }
+
+    /// <summary>From the menu into the city: free play's taxi, or the quest board's slot, then the garage's Continue; the loading cover gone.</summary>
+    static void Start(string slot)
+    {
+        if (slot == "taxibtn") Do("tap classicmodeBtn", "wait 1", "tap taxibtn", "wait 1");
+        else Do("tap dailytaskBtn", "wait 1", "tap " + slot, "wait 1.5");
+        Do("tap ContinueBtn");
+        for (int i = 0; i < 100 && Application.loadedLevel != 2; i++) Engine.Step();
+        Do("wait 4");
+    }
+
+    /// <summary>The car stood still beside the stop, on the road, as a player arriving there.</summary>
+    static void StopAt(Checkcollider zone)
+    {
+        Transform t = zone.transform.parent != null ? zone.transform.parent : zone.transform;
+        Vector3 toRoad = zone.transform.parent != null ? t.forward : Vector3.zero;
+        Car.stoptheCar();
+        Car.m_transform.position = t.position + toRoad * 8f;
+        Do("wait 0.2");
+    }
+
+    /// <summary>Waits (in steps of a tenth of a second, at most max seconds) until show prints text.</summary>
+    static void Until(string text, float max = 30)
+    {
+        for (float t = 0; t < max && !Game.Show().Contains(text); t += 0.1f) Engine.Run(0.1f);
+        Assert.Contains(text, Game.Show());
+    }
+
+    public void Dispose() { Time.timeScale = 1; GlobalInf.carCtrlType = CARCTRLTYPE.BUTTON; }
+
+    /// <summary>Puts the car on the roads in turn (a new road rolls the street guests) until one stands in the street.</summary>
+    static Checkcollider Hail()
+    {
+        Vector3[] roads = { new Vector3(150, 0, 100), new Vector3(100, 0, 250), new Vector3(250, 0, 200), new Vector3(300, 0, 350), new Vector3(350, 0, 300) };
+        for (int i = 0; i < 40; i++)
+        {
+            Car.stoptheCar();
+            Car.m_transform.position = roads[i % roads.Length];
+            Do("wait 0.1");
+            foreach (Checkcollider c in TaxiModeController.instance.GuestObj)
+                if (c.gameObject.activeInHierarchy) return c;
+        }
+        return null;
+    }
+
+    // ---------------------------------------------------------------- 1. taxi
+    [Fact]
+    public void TaxiHailsCarriesPaysAndEndsWithTheTaxiResult()
+    {
+        Played("MoneyAmount", 500, "experience", 50);
+        Start("taxibtn");
+        Assert.Equal(GAMEMODE.TAXI, GameController.gamemode);
+        Assert.Contains("timelabel: 4:5", Game.Show());
+        TaxiModeController taxi = TaxiModeController.instance;
+
+        Checkcollider guest = Hail();
+        Assert.Contains("stops: " + guest.transform.parent.name + " at", Game.Show());
+        StopAt(guest);
+        Do("wait 0.5");
+        Assert.Contains("taxichoiceuilabel: distance:", Game.Show());
+        Do("tap accepttaxibtn", "wait 1.2");
+        Assert.False(guest.transform.parent.gameObject.activeSelf);
+        Assert.Contains("taxiend at", Game.Show());
+        Assert.Contains("taskcontent: Take the guest to the flag on the map.", Game.Show());
+        StopAt(taxi.endObj);
+        Do("wait 1.2");
+        int fare = (int)(taxi.DisFromStartToEnd * 0.1f);
+        Assert.InRange(fare, 10, 60);
+        string show = Game.Show();
+        Assert.Contains("conlabel: You have finished an offline task", show);
+        Assert.Contains("rewardlabel: +" + fare, show);
+        Assert.Equal(PLAYERCARSTATE.FREE, PlayerCarState.instance.CurrentState);
+        Do("tap popmoney_okbtn");
+
+        guest = Hail();
+        StopAt(guest);
+        Do("tap giveuptaxibtn", "wait 0.2");
+        Assert.Equal(PLAYERCARSTATE.FREE, PlayerCarState.instance.CurrentState);
+        Assert.DoesNotContain("taxiend", Game.Show());
+
+        Until("choicetext: distance:");
+        Assert.Contains("title: ONLINE ORDER", Game.Show());
+        Do("tap AcceptTaskBtn", "wait 0.2");
+        Assert.Equal(PLAYERCARSTATE.UBER, PlayerCarState.instance.CurrentState);
+        Checkcollider pickup = taxi.uberGuestObj.Find(c => c.gameObject.activeInHierarchy);
+        StopAt(pickup);
+        Do("wait 1.2");
+        StopAt(taxi.EndPoint);
+        Do("wait 1.2");
+        Assert.Contains("conlabel: You have finished an online task", Game.Show());
+        int online = (int)taxi.uberdisgame / 10;
+        Do("tap popmoney_okbtn");
+
+        GameUIControllerNew.alltimelimit = 2;
+        Do("wait 2.5");
+        show = Game.Show();
+        Assert.Contains("title: TAXI RESULT", show);
+        Assert.Contains("taxiwarnlabel: Time out!", show);
+        Assert.Contains("allpersonnum: 2", show);
+        Assert.Contains("offlinecash: " + fare, show);
+        Assert.Contains("onlinecash: " + online, show);
+        Assert.Contains("allexp_taxi: 33", show);
+        Assert.Equal(500 + fare + online, Pref("MoneyAmount"));
+        Assert.Equal(50 + 33, Pref("experience"));
+        Assert.Equal(2, Pref("dailytaxitasknum"));   // every fare of the round, street and online
+        Assert.Equal(1, Pref("alltaskubernum"));
+    }
+
+    // ---------------------------------------------------------------- 2. online ride
+    static Checkcollider Shown(Checkcollider[] zones) { return Array.Find(zones, c => c.gameObject.activeInHierarchy); }
+
+    [Fact]
+    public void OnlineRideIsOfferedTimedGradedAndPaid()
+    {
+        Played("taskislock2", 0, "MoneyAmount", 500, "experience", 0);
+        Start("three");
+        Assert.Equal(GAMEMODE.UBER, GameController.gamemode);
+        UberModeController uber = UberModeController.instance;
+        Until("choicetext: distance:");
+        string show = Game.Show();
+        Assert.Contains("title: ONLINE ORDER", show);
+        Assert.Contains("choicetext: distance:" + Mathf.Round(uber.DisFromStartToEnd * 100) / 100 + " timeoflimit:" + uber.TimeofLimit, show);
+        Assert.Equal((int)(uber.DisFromStartToEnd * 3.6f / 24f), uber.TimeofLimit);    // online level 1: 24 km/h
+        Do("wait 4.5", "tap AcceptTaskBtn", "wait 2.1");
+        Assert.Equal(PLAYERCARSTATE.UBER, PlayerCarState.instance.CurrentState);
+        int left = uber.TimeofLimit;
+        Assert.Contains("timelimitlabel: " + left / 60 + ":" + (left % 60).ToString("00"), Game.Show());
+        StopAt(Shown(uber.startpoints));
+        Do("wait 1.2");
+        Assert.Contains("rideend at", Game.Show());
+        // Slowly: most of the time allowed goes by before the drop-off.
+        Do("wait " + (int)(uber.TimeofLimit * 0.8f));
+        StopAt(uber.EndPoint);
+        Do("wait 1.2");
+        show = Game.Show();
+        Assert.Contains("ResultName: GOOD", show);
+        Assert.Contains("CashAdd: +" + (300 + 30 + 60 + 150), show);
+        Assert.Contains("ExpAdd: +" + (60 + 6 + 12 + 30), show);
+        Assert.Equal(500 + 540, Pref("MoneyAmount"));
+        Assert.Equal(2, Pref("finishtasknum"));
+        Assert.Equal(1, Pref("dailytaskubernum"));
+
+        // Quickly on a new run: excellent, for no crashes; too slowly: time out.
+        Played("taskislock2", 0);
+        Start("three");
+        Until("choicetext: distance:");
+        Do("tap AcceptTaskBtn", "wait 0.5");
+        StopAt(Shown(UberModeController.instance.startpoints));
+        Do("wait 1.2");
+        StopAt(UberModeController.instance.EndPoint);
+        Do("wait 1.2");
+        Assert.Contains("ResultName: EXCELLENT", Game.Show());
+        Assert.Contains("CashAdd: +" + (450 + 45 + 90 + 225), Game.Show());
+
+        Played("taskislock2", 0);
+        Start("three");
+        Until("choicetext: distance:");
+        Do("tap AcceptTaskBtn", "wait 0.5");
+        UberModeController.instance.TimeofLimit = 2;
+        Do("wait 3.5");
+        show = Game.Show();
+        Assert.Contains("ResultName: FAILED", show);
+        Assert.Contains("warningLabel: Time out!", show);
+        Assert.Contains("CashAdd: +60", show);
+    }
+
+    // ---------------------------------------------------------------- 3, 4. parcel and meal delivery
+    [Fact]
+    public void MealDeliveryPicksUpThenDeliversInTheModesOrderAgainstTheClock()
+    {
+        Played("taskindex0", 2, "tasklevel0", 2, "MoneyAmount", 0, "experience", 0);
+        Start("one");
+        Assert.Equal(GAMEMODE.TAKEOUT, GameController.gamemode);
+        TakeoutModeController meal = TakeoutModeController.instance;
+        Assert.Equal(2, meal.currenttasklevel);
+        string show = Game.Show();
+        Assert.Contains("stops: waiter at", show);
+        Assert.Contains("timelimitlabel: ", show);
+        Assert.True(meal.TimeofLimit > 5);
+        StopAt(meal.takeoutman);
+        Do("wait 1.2");
+        Assert.Contains("tasknumlabel: 0/3", Game.Show());
+        Assert.Contains("taskcontent: Deliver the meals", Game.Show());
+        Assert.Equal(4, meal.TaskPoint.Count);
+        for (int k = 1; k <= 3; k++)
+        {
+            // The route on the minimap leads to the next stop of the order the mode worked out.
+            Assert.Same(meal.TaskPoint[k], meal.minimap.end);
+            int i = meal.MinimapDesObj.FindIndex(f => f.gameObject.activeSelf && f.CurNearPoint == meal.TaskPoint[k]);
+            StopAt(meal.DestinationObj[i]);
+            Do("wait 1.2");
+            Assert.Contains("tasknumlabel: " + k + "/3", Game.Show());
+        }
+        show = Game.Show();
+        Assert.Contains("ResultName: EXCELLENT", show);
+        Assert.Contains("CashAdd: +" + (600 + 60 + 120 + 300), show);
+        Assert.Equal(1080, Pref("MoneyAmount"));
+        Assert.Equal(3, Pref("dailytakeoutnum"));
+        Assert.Equal(1, Pref("alltakeouttasknum"));
+    }
+
+    [Fact]
+    public void ParcelDeliveryFailsWhenTheCourierIsHitOrTimeRunsOut()
+    {
+        Played("taskislock1", 0, "MoneyAmount", 0);
+        Start("two");
+        Assert.Equal(GAMEMODE.EXPRESS, GameController.gamemode);
+        ExpressModeController parcel = ExpressModeController.instance;
+        Transform courier = parcel.ExpressPostman.transform.parent;
+        Assert.Contains("stops: courier at", Game.Show());
+        Car.m_transform.position = courier.position - courier.forward * 0.5f;
+        Car.currentSpeed = 30;
+        Do("wait 2.5");
+        string show = Game.Show();
+        Assert.Contains("ResultName: FAILED", show);
+        Assert.Contains("warningLabel: You killed the key person!", show);
+        Assert.Contains("CashAdd: +40", show);
+        Assert.Equal(40, Pref("MoneyAmount"));
+
+        Played("taskislock1", 0);
+        Start("two");
+        ExpressModeController.instance.TimeofLimit = 1;
+        Do("wait 3.5");
+        Assert.Contains("warningLabel: Time out!", Game.Show());
+    }
+}
