@@ -257,6 +257,10 @@ public class GuideModeController : GameModeController {
 		DestinationObj.transform.parent.gameObject.SetActiveRecursively(false);
 		takeoutman.isEnter = false;
 		DestinationObj.isEnter = false;
+		// Re-armed too: a car that stopped in a zone before the failure leaves it while the zone
+		// is hidden, and a hidden zone hears no exit.
+		takeoutman.firstFlag = true;
+		DestinationObj.firstFlag = true;
 		PlayerCarState.instance.CurrentState = PLAYERCARSTATE.FREE;
 	}
 }

@@ -282,4 +282,85 @@ public class ModeTests : IDisposable
         Do("wait 3.5");
         Assert.Contains("warningLabel: Time out!", Game.Show());
     }
+
+    // ---------------------------------------------------------------- 5. guided first play
+    static string Hint { get { return FirstUIcontroller.instance.hintContent.text; } }
+
+    /// <summary>Tutorial steps 0 to 7: OK, the control chooser, OK, a drive, the camera button, OK, OK.</summary>
+    static void FirstSteps()
+    {
+        Assert.Contains("hintContent: Welcome to the city!", Game.Show());
+        Do("tap okbtn");
+        Assert.Contains("title: CONTROLS", Game.Show());
+        Do("tap slidecon");
+        Assert.Equal(CARCTRLTYPE.SLIDE, GlobalInf.carCtrlType);
+        Assert.True(Active("sliderThumb"));
+        Do("tap btncon", "tap conokbtn");
+        Assert.True(Active("car_AccBtn"));
+        Assert.DoesNotContain("title: CONTROLS", Game.Show());
+        Do("tap okbtn", "hold car_AccBtn", "wait 5.5", "release car_AccBtn");
+        Assert.StartsWith("Tap the camera button", Hint);
+        Assert.True(Car.isbrake);
+        bool chase = CarCamera.instance.enabled;
+        Do("tap falsecambtn", "wait 1");
+        Assert.NotEqual(chase, CarCamera.instance.enabled);
+        Do("wait 4.5");
+        Assert.StartsWith("Your first job", Hint);
+        Do("tap okbtn", "tap okbtn");
+        Assert.Equal("Drive to the waiter at the flag.", Hint);
+        Assert.False(Car.isbrake);
+    }
+
+    [Fact]
+    public void GuidedFirstPlayTeachesFailsRetriesAndDeliversThenAsksForARating()
+    {
+        Launch(NewSave());
+        Do("tap dailytaskBtn", "wait 1", "tap one", "wait 1.5", "tap CarClickArea", "wait 1", "tap ContinueBtn");
+        for (int i = 0; i < 100 && Application.loadedLevel != 2; i++) Engine.Step();
+        Do("wait 4");
+        Assert.Equal(GAMEMODE.GUIDE, GameController.gamemode);
+        Assert.False(Active("minimapBtn"));
+        FirstSteps();
+        GuideModeController guide = GuideModeController.instance;
+        Transform waiter = guide.takeoutman.transform.parent;
+        Assert.Contains("stops: guidewaiter at (212, 250)", Game.Show());
+        Assert.True(guide.MinimapTakeoutStartObj.gameObject.activeSelf);
+
+        // Into the waiter: the guided play fails and starts over.
+        Car.m_transform.position = waiter.position + waiter.forward * 0.5f;
+        Car.currentSpeed = 30;
+        Do("wait 2.5");
+        Assert.Contains("title: FAILED: retryBtn", Game.Show());
+        Do("tap retryBtn", "wait 0.6");
+        Assert.DoesNotContain("FAILED", Game.Show());
+        Assert.Equal(Prefabs.Start, Car.m_transform.position);
+        Assert.Equal(PLAYERCARSTATE.FREE, PlayerCarState.instance.CurrentState);
+        FirstSteps();
+
+        Car.m_transform.position = waiter.position + waiter.forward * 18f;
+        Do("wait 0.2");
+        Assert.StartsWith("Stop beside the waiter to pick up", Hint);
+        Do("tap okbtn");
+        StopAt(guide.takeoutman);
+        Do("wait 1.2");
+        Assert.StartsWith("Take the meal to the customer", Hint);
+        Assert.Contains("guidecustomer at (350, 288)", Game.Show());
+        Do("tap okbtn");
+        Transform customer = guide.DestinationObj.transform.parent;
+        Car.m_transform.position = customer.position + customer.forward * 18f;
+        Do("wait 0.2");
+        Assert.StartsWith("Stop beside the customer", Hint);
+        Do("tap okbtn");
+        Assert.DoesNotContain("hintContent", Game.Show());
+        StopAt(guide.DestinationObj);
+        Do("wait 1.2");
+        string show = Game.Show();
+        Assert.Contains("ResultName: EXCELLENT", show);
+        Assert.Contains("CashAdd: +540", show);
+        Assert.Contains("title: RATE US", show);
+        Do("tap ratebtn", "tap rateclosebtn");
+        Assert.DoesNotContain("RATE US", Game.Show());
+        Assert.Equal(0, Pref("modefirsttime"));
+        Assert.Equal(0, GameController.isFirstTime);
+    }
 }
