@@ -363,4 +363,64 @@ public class ModeTests : IDisposable
         Assert.Equal(0, Pref("modefirsttime"));
         Assert.Equal(0, GameController.isFirstTime);
     }
+
+    // ---------------------------------------------------------------- 6. results saved, shown in the menu
+    [Fact]
+    public void FinishedSlotDailyTasksAchievementsAndLevelShowInTheMenu()
+    {
+        Played("MoneyAmount", 0, "experience", 90, "intervaldaysnum", Platform.getintervaldays(),
+               "daytaskdtm0", 3, "daytasktaskamount0", 2, "daytaskrewardamount0", 100, "daytaskdtm1", 4, "daytasktaskamount1", 5, "daytaskrewardamount1", 200);
+        Assert.Contains("ExprienceLabel: Lv.1", Game.Show());
+        Start("one");
+        TakeoutModeController meal = TakeoutModeController.instance;
+        StopAt(meal.takeoutman);
+        Do("wait 1.2");
+        StopAt(meal.DestinationObj.Find(d => d.gameObject.activeInHierarchy));
+        Do("wait 1.2");
+        Assert.Contains("ExpAdd: +108", Game.Show());
+        Do("tap GameOverBackBtn", "wait 6");
+        Assert.Equal(1, Application.loadedLevel);
+        string show = Game.Show();
+        Assert.Contains("MoneyLabel: 540", show);
+        Assert.Contains("ExprienceLabel: Lv.2", show);      // 198 exp: 100 for Lv.1, 98 of Lv.2's 150
+        Assert.Equal(1, ModeUIcontroller.instance.gamemodeinf[0].isComplete);
+        Assert.Contains("slot1: next task", show);          // back on the quest board
+        Do("tap daybackchoiceBtn", "wait 1", "tap DailyBonusBtn", "wait 0.5");
+        show = Game.Show();
+        Assert.Contains("dailyprogress1: 1/2", show);
+        Assert.Contains("dailyprogress2: 1/5", show);
+        Do("tap dayclosebtn", "wait 0.5", "tap AchievementBtn", "wait 1");
+        show = Game.Show();
+        Assert.Contains("progress0: 1/10", show);
+        Assert.Contains("progress2: 1/5", show);
+        Assert.Contains("progress3: 1/10", show);
+    }
+
+    // ---------------------------------------------------------------- 7. quitting
+    [Fact]
+    public void PauseQuitsATaskToTheMenuAndTheBackKeyPausesAndLeavesTheResult()
+    {
+        Played("taskislock1", 0);
+        Start("two");
+        Do("back");
+        Assert.Contains("title: PAUSED", Game.Show());
+        Assert.Equal(0f, Time.timeScale);
+        Do("back");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.DoesNotContain("PAUSED", Game.Show());
+        Do("tap PauseBtn", "tap exitBtn", "wait 6");
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(-1, Pref("finishtasknum"));
+        Assert.Contains("slot2: Express  Lv.1", Game.Show());
+
+        Do("tap daybackchoiceBtn", "wait 1");
+        Start("taxibtn");
+        Do("back", "tap exitBtn");
+        string show = Game.Show();
+        Assert.Contains("title: TAXI RESULT", show);
+        Assert.DoesNotContain("taxiwarnlabel", show);
+        Do("back", "wait 6");
+        Assert.Equal(1, Application.loadedLevel);
+    }
 }
