@@ -65,16 +65,21 @@ namespace Host
                     return "";
                 case "drag":
                     if ((go = Find(arg)) == null || p.Length < 4) return "no active object " + arg + "\n";
-                    Vector2 d = new Vector2(Num(p[2]), Num(p[3]));
+                    // The finger goes down mid-screen, moves by DX, DY over five frames and lifts:
+                    // the object's listener and the touch screen both see it.
+                    Vector2 d = new Vector2(Num(p[2]), Num(p[3])), at = new Vector2(Screen.width / 2, Screen.height / 2);
                     UIEventListener.SendPress(go, true);
+                    Input.SetTouches(new Touch { position = at, phase = TouchPhase.Began });
+                    Engine.Step();
                     for (int i = 0; i < 5; i++)
                     {
+                        at += d / 5f;
                         UIEventListener.SendDrag(go, d / 5f);
-                        Input.SetAxis("Mouse X", d.x / 5f / 10f);
-                        Input.SetAxis("Mouse Y", d.y / 5f / 10f);
+                        Input.SetTouches(new Touch { position = at, deltaPosition = d / 5f, phase = TouchPhase.Moved });
                         Engine.Step();
                     }
                     UIEventListener.SendPress(go, false);
+                    Input.SetTouches(new Touch { position = at, phase = TouchPhase.Ended });
                     Engine.Step();
                     return "";
                 case "back":
