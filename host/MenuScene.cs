@@ -6,80 +6,20 @@
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using static Host.SceneKit;
 
 namespace Host
 {
     public static class MenuScene
     {
-        public static readonly string[] CarNames = { "TaxiCar", "ExpressCar", "xiaojiaoche", "Sportscar2", "Sportscar0", "Sportscar1", "Armoredcar", "Sportscar3" };
         static readonly string[] SlotNames = { "one", "two", "three", "four", "five", "six", "seven", "eight" };
         static readonly Color[] Paints = { Color.white, Color.red, Color.blue, Color.yellow, Color.green, Color.black };
-        static readonly Vector3 Parked = new Vector3(2000, 2000, 0);
 
         /// <summary>The garage set and the eight show cars (Resources paths).</summary>
         public static void RegisterPrefabs()
         {
             Engine.RegisterPrefab("garage/cheku", () => new GameObject("cheku"));
-            foreach (string n in CarNames) { string name = n; Engine.RegisterPrefab("garage/" + name, () => new GameObject("show_" + name)); }
-        }
-
-        // ---------------------------------------------------------------- shapes
-        static GameObject Obj(string name, Transform parent, bool active = true)
-        {
-            GameObject go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent, false);
-            if (!active) go.SetActive(false);
-            return go;
-        }
-
-        static Component Add(GameObject go, System.Type t)
-        {
-            if (t == typeof(GameObject) || t == typeof(Transform)) return go.transform;
-            Component c = go.AddComponent(t);
-            if (c is UIEventListener) go.AddComponent<UILabel>().text = "[tap]";
-            if (c is UITweener tw) { tw.enabled = false; tw.duration = 0.5f; }
-            return c;
-        }
-
-        /// <summary>For each field named in spec (space-separated), a child of parent named after it with the field's component; returns the last.</summary>
-        static Transform Put(object owner, Transform parent, string spec)
-        {
-            Transform last = null;
-            foreach (string name in spec.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries))
-            {
-                FieldInfo f = owner.GetType().GetField(name);
-                GameObject go = Obj(name, parent);
-                Component c = Add(go, f.FieldType);
-                f.SetValue(owner, f.FieldType == typeof(GameObject) ? (object)go : c);
-                last = go.transform;
-            }
-            return last;
-        }
-
-        static Transform At(Component c) { return c.transform; }
-
-        /// <summary>A hidden screen or popup: the field's object, inactive and parked.</summary>
-        static Transform Win(object owner, Transform parent, string field, string caption)
-        {
-            Transform t = Put(owner, parent, field);
-            t.localPosition = Parked;
-            t.gameObject.SetActive(false);
-            if (caption != null) Label(t, "title", caption);
-            return t;
-        }
-
-        static T El<T>(T[] arr, int i, Transform parent, string name) where T : Component
-        {
-            T c = (T)Add(Obj(name, parent), typeof(T));
-            arr[i] = c;
-            return c;
-        }
-
-        static UILabel Label(Transform parent, string name, string text)
-        {
-            UILabel l = Obj(name, parent).AddComponent<UILabel>();
-            l.text = text;
-            return l;
+            foreach (string n in Prefabs.CarNames) { string name = n; Engine.RegisterPrefab("garage/" + name, () => new GameObject("show_" + name)); }
         }
 
         // ---------------------------------------------------------------- the scene
@@ -226,7 +166,7 @@ namespace Host
             Put(m, achUI, "achievementbackBtn");
 
             // 48-hour sale of car 3, and the exit dialog.
-            Transform sale = Win(m, root, "OnSaleUI", "SALE: " + CarNames[3] + " for 50 diamonds (onsalearea to see it)");
+            Transform sale = Win(m, root, "OnSaleUI", "SALE: " + Prefabs.CarNames[3] + " for 50 diamonds (onsalearea to see it)");
             m.saleanima = sale.gameObject.AddComponent<Animation>();
             Put(m, sale, "saleuilabel onsalearea salecloseBtn");
             Transform exit = Win(m, root, "ExitUI", "Quit the game?");
@@ -302,8 +242,8 @@ namespace Host
             m.cardata = new CarAttributeData[8]; m.carprice = new CarPrice[8]; m.carcolorsdata = new ColorsofCar[8];
             for (int i = 0; i < 8; i++)
             {
-                m.Cars[i] = (GameObject)Resources.Load("garage/" + CarNames[i]);
-                m.CarsMaterials[i] = new Material { name = CarNames[i] };
+                m.Cars[i] = (GameObject)Resources.Load("garage/" + Prefabs.CarNames[i]);
+                m.CarsMaterials[i] = new Material { name = Prefabs.CarNames[i] };
                 CarAttributeData d = new CarAttributeData();
                 for (int k = 0; k < 3; k++) { d.attaingeldata[k] = new singledata(); d.uppricedata[k] = new pricelvdata(); }
                 m.cardata[i] = d;
@@ -363,7 +303,7 @@ namespace Host
             }
             int i = menu.currentCar;
             CarAttribute a = menu.carinfo[i];
-            label.text = "car " + (i + 1) + "/8 " + MenuScene.CarNames[i] + (a.isLock == 1 ? " (locked)" : " (owned)")
+            label.text = "car " + (i + 1) + "/8 " + Prefabs.CarNames[i] + (a.isLock == 1 ? " (locked)" : " (owned)")
                 + ": speed " + a.maxspeed + " lv" + a.speedlv + ", acc " + a.acc + " lv" + a.acclv + ", steer " + a.steerangle + " lv" + a.steeranglelv
                 + "; bars " + menu.uimaxspeed.fillAmount.ToString("0.00") + " " + menu.uiacc.fillAmount.ToString("0.00") + " " + menu.uisteer.fillAmount.ToString("0.00")
                 + "; colour " + (menu.colorinfo[i].currentColor + 1);
