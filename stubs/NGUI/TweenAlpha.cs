@@ -40,25 +40,4 @@ public class TweenAlpha : UITweener
     {
         value = from + (to - from) * factor;
     }
-
-    /// <summary>
-    /// Fades go from its alpha now to alpha over duration seconds, with the tween on go (added
-    /// if missing). A duration of 0 or less sets it at once.
-    /// </summary>
-    public static TweenAlpha Begin(GameObject go, float duration, float alpha)
-    {
-        TweenAlpha tw = go.GetComponent<TweenAlpha>();
-        if (tw == null) tw = go.AddComponent<TweenAlpha>();
-        tw.from = tw.value;
-        tw.to = alpha;
-        tw.duration = duration;
-        tw.Play(true);
-        tw.ResetToBeginning();
-        if (duration <= 0f)
-        {
-            tw.tweenFactor = 1f;
-            tw.enabled = false;
-        }
-        return tw;
-    }
 }
