@@ -7,12 +7,12 @@
 // a mode places them; a stop zone is a trigger child of its person reaching out over the road.
 using System.Collections.Generic;
 using UnityEngine;
+using static Host.SceneKit;
 
 namespace Host
 {
     public static class ModeProps
     {
-        static readonly Vector3 Parked = new Vector3(2000, 2000, 0);
         public const float ZoneRadius = 6f;
         /// <summary>The guide's waiter and customer, at the kerb (12 m from the middle) of the roads x = 200 and z = 300.</summary>
         public static readonly Vector3 GuideStart = new Vector3(212, 0, 250), GuideEnd = new Vector3(350, 0, 288);
@@ -35,26 +35,9 @@ namespace Host
             "Stop beside the customer to deliver the meal. Tap OK."
         };
 
-        static GameObject Obj(string name, Transform parent, bool active = true)
-        {
-            GameObject go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent, false);
-            if (!active) go.SetActive(false);
-            return go;
-        }
-
-        static UILabel Label(Transform parent, string name, string text)
-        {
-            UILabel l = Obj(name, parent).AddComponent<UILabel>();
-            l.text = text;
-            return l;
-        }
-
         static UIEventListener Button(Transform parent, string name)
         {
-            GameObject go = Obj(name, parent);
-            go.AddComponent<UILabel>().text = "[tap]";
-            return go.AddComponent<UIEventListener>();
+            return (UIEventListener)Add(Obj(name, parent), typeof(UIEventListener));
         }
 
         static Transform Window(Transform parent, string name, string caption, bool active)
@@ -66,13 +49,14 @@ namespace Host
             return t;
         }
 
+        /// <summary>Every stop zone made, for the read-out.</summary>
+        static List<Checkcollider> zones;
+
         /// <summary>
         /// A stop zone: a trigger sphere in front of the person (who faces the road) reaching to the
         /// middle of the road; it does not reach a car that the person has just left (beside it,
         /// facing away).
         /// </summary>
-        static List<Checkcollider> zones;
-
         static Checkcollider Zone(Transform parent, string name)
         {
             GameObject go = Obj(name, parent);
