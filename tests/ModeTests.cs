@@ -423,4 +423,88 @@ public class ModeTests : IDisposable
         Do("back", "wait 6");
         Assert.Equal(1, Application.loadedLevel);
     }
+
+    // ---------------------------------------------------------------- rules
+    static void SetField(object o, string name, object v)
+    {
+        o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, v);
+    }
+
+    [Fact]
+    public void DeliveryTimeIsTheRouteAtTheGoodSpeedAndStopsGoNearestFirst()
+    {
+        Played("taskindex0", 4, "tasklevel0", 4);
+        Start("one");
+        TakeoutModeController meal = TakeoutModeController.instance;
+        StopAt(meal.takeoutman);
+        int left = meal.TimeofLimit;
+        Do("wait 1.2");
+        Assert.Equal(5, meal.TaskPoint.Count);
+        Findwayedit route = Findwayedit.instance;
+        float sum = 0;
+        for (int i = 1; i < 5; i++)
+        {
+            sum += route.GetDistance(meal.TaskPoint[i - 1], meal.TaskPoint[i]);
+            for (int j = i + 1; j < 5 && i > 1; j++)
+                Assert.True(route.GetDistance(meal.TaskPoint[i - 1], meal.TaskPoint[i]) <= route.GetDistance(meal.TaskPoint[i - 1], meal.TaskPoint[j]));
+        }
+        Assert.Equal(sum, meal.ShortestRouteDis, 2);
+        Assert.Equal(left + (int)(sum * 3.6f / 32f), meal.TimeofLimit);     // meal level 5: 32 km/h
+    }
+
+    [Fact]
+    public void GradeIsExcellentAboveThePerfectAverageSpeedAndRewardsFollowResultAndCrashes()
+    {
+        Played("MoneyAmount", 0);
+        Start("one");
+        TakeoutModeController meal = TakeoutModeController.instance;
+        GameUIControllerNew ui = GameUIControllerNew.instance;
+        // 1000 m in 100 s is 36 km/h, over meal level 1's 35: excellent; in 110 s (32.7 km/h): good.
+        foreach (int left in new[] { 20, 10 })
+        {
+            SetField(meal, "disfromcar", 500f);
+            meal.ShortestRouteDis = 500;
+            SetField(meal, "timefromcar", 60);
+            SetField(meal, "shortesttime", 60);
+            meal.TimeofLimit = left;
+            ui.CurrentUIState = CurUIState.NORMAL;
+            meal.TakeoutTaskFinish();
+            Assert.Contains("ResultName: " + (left == 20 ? "EXCELLENT" : "GOOD"), Game.Show());
+        }
+        // An excellent drive with a crash is paid as good.
+        meal.CrashCarNum = 1;
+        ui.CurrentUIState = CurUIState.NORMAL;
+        ui.GameOverUIEnter(2, 0);
+        Assert.Contains("ResultName: GOOD", Game.Show());
+        Assert.Contains("CashAdd: +" + (200 + 20), Game.Show());
+
+        // Base, no-hit 10 %, no-rub 20 %, perfect driving 50 % (with neither); a failure pays the base only.
+        meal.CrashCarNum = 0;
+        ui.ShowGameOverinfo(100, 50, 1);
+        Assert.Equal("+180 +90", ui.CashAdd.text + " " + ui.ExpAdd.text);
+        meal.CrashPersonNum = 1;
+        ui.ShowGameOverinfo(100, 50, 1);
+        Assert.Equal("+120 +60", ui.CashAdd.text + " " + ui.ExpAdd.text);
+        Assert.Equal("cha", ui.npchitflag.spriteName);
+        Assert.Equal("cha", ui.perfectdrflag.spriteName);
+        meal.CrashPersonNum = 0;
+        meal.CrashCarNum = 2;
+        ui.ShowGameOverinfo(100, 50, 1);
+        Assert.Equal("+110 +55", ui.CashAdd.text + " " + ui.ExpAdd.text);
+        meal.CrashCarNum = 0;
+        ui.ShowGameOverinfo(100, 50, 0);
+        Assert.Equal("+100 +50", ui.CashAdd.text + " " + ui.ExpAdd.text);
+        Assert.Equal("cha", ui.gamepassflag.spriteName);
+        Assert.Equal("+0", ui.perfectdrcash.text);
+    }
+
+    [Fact]
+    public void LevelRisesWithExperienceByTheLevelTable()
+    {
+        foreach (int[] c in new[] { new[] { 99, 1 }, new[] { 100, 2 }, new[] { 249, 2 }, new[] { 250, 3 } })
+        {
+            Played("experience", c[0]);
+            Assert.Contains("ExprienceLabel: Lv." + c[1], Game.Show());
+        }
+    }
 }
