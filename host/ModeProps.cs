@@ -349,8 +349,9 @@ namespace Host
 
     /// <summary>
     /// The host's own read-out (not a game script): the stops the player can see in the street (a
-    /// person with the ring above, or a drop-off marker), each with where it stands and how far it
-    /// is from the car, so that `show` can print what the screen and the minimap show as pictures.
+    /// person with the ring above, or a drop-off marker; a person served or dropped off has lost
+    /// the ring), each with where it stands and how far it is from the car, so that `show` can
+    /// print what the screen and the minimap show as pictures.
     /// </summary>
     public class ModeReadout : MonoBehaviour
     {
@@ -365,6 +366,8 @@ namespace Host
             {
                 if (z == null || !z.gameObject.activeInHierarchy || !z.collider.enabled) continue;
                 Transform t = z.transform.parent != null ? z.transform.parent : z.transform;
+                Transform ring = t.Find("ringflag");
+                if (ring != null && !ring.gameObject.activeSelf) continue;
                 Vector3 p = t.position;
                 s += (s == "" ? "" : "; ") + t.name + " at (" + Mathf.RoundToInt(p.x) + ", " + Mathf.RoundToInt(p.z) + ")";
                 if (car != null) s += " " + Mathf.RoundToInt(Vector3.Distance(p, car.m_transform.position)) + " m";
