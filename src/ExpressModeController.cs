@@ -364,11 +364,11 @@ public class ExpressModeController : GameModeController {
 	{
 		for(int i=0;i<desnum[currenttasklevel];i++)
 		{
-			if(DestinationObj[i].isEnter)
+			if(DestinationObj[i].isEnter && !timestop)
 			{
 				timestop = true;
-				// Only one fade is started per frame for a hit; desindex keeps the last
-				// destination entered.
+				// A stop entered during another's fade (two drop-offs on one spot) waits for it,
+				// so desindex is not overwritten before endmidblack reads it.
 				if(TimeofLimit>0.5f)
 				{
 					desindex=i;

@@ -410,13 +410,13 @@ public class TakeoutModeController : GameModeController {
 	{
 		for(int i=0;i<desnum[currenttasklevel];i++)
 		{
-			if(DestinationObj[i].isEnter)
+			if(DestinationObj[i].isEnter&&!timestop)
 			{
 				timestop=true;
 				if(TimeofLimit>0.5f)
 				{
 					// desindex is read later by endmidblack, so it must be set before the delayed
-					// calls.
+					// calls; a stop entered during another's fade waits for it.
 					desindex=i;
 					GameUIControllerNew.instance.blackappear();
 					Invoke("endmidblack",0.5f);

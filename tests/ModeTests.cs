@@ -44,6 +44,7 @@ public class ModeTests : IDisposable
         }
         PlayerPrefs.Save();
         Game.Boot(prefs);
+        UnityEngine.Random.InitState(7);
         Game.Do("wait 5");
     }
 
@@ -111,6 +112,7 @@ public class ModeTests : IDisposable
         Assert.Equal(GAMEMODE.TAXI, GameController.gamemode);
         Assert.Contains("timelabel: 4:5", Game.Show());
         TaxiModeController taxi = TaxiModeController.instance;
+        SetField(taxi, "TimeofTaskProduce", -100f);     // no online order before the street fares
 
         Checkcollider guest = Hail();
         Assert.Contains("stops: " + guest.transform.parent.name + " at", Game.Show());
@@ -137,7 +139,10 @@ public class ModeTests : IDisposable
         Assert.Equal(PLAYERCARSTATE.FREE, PlayerCarState.instance.CurrentState);
         Assert.DoesNotContain("taxiend", Game.Show());
 
-        Until("choicetext: distance:");
+        SetField(taxi, "TimeofTaskProduce", 0f);
+        float asked = Time.time;
+        Until("choicetext: distance:", 35);
+        Assert.InRange(Time.time - asked, 10, 30);      // an order every 10 to 29 s
         Assert.Contains("title: ONLINE ORDER", Game.Show());
         Do("tap AcceptTaskBtn", "wait 0.2");
         Assert.Equal(PLAYERCARSTATE.UBER, PlayerCarState.instance.CurrentState);
@@ -247,8 +252,7 @@ public class ModeTests : IDisposable
             Assert.Same(meal.TaskPoint[k], meal.minimap.end);
             int i = meal.MinimapDesObj.FindIndex(f => f.gameObject.activeSelf && f.CurNearPoint == meal.TaskPoint[k]);
             StopAt(meal.DestinationObj[i]);
-            Do("wait 1.2");
-            Assert.Contains("tasknumlabel: " + k + "/3", Game.Show());
+            Until("tasknumlabel: " + k + "/3", 1.2f);   // two stops on one spot are served in turn
         }
         show = Game.Show();
         Assert.Contains("ResultName: EXCELLENT", show);
@@ -496,6 +500,27 @@ public class ModeTests : IDisposable
         Assert.Equal("+100 +50", ui.CashAdd.text + " " + ui.ExpAdd.text);
         Assert.Equal("cha", ui.gamepassflag.spriteName);
         Assert.Equal("+0", ui.perfectdrcash.text);
+    }
+
+    [Fact]
+    public void TwoDropOffsEnteredAtOnceAreServedInTurn()
+    {
+        Played("taskislock1", 0, "taskindex1", 6, "tasklevel1", 1);
+        Start("two");
+        ExpressModeController parcel = ExpressModeController.instance;
+        StopAt(parcel.ExpressPostman);
+        Do("wait 1.2");
+        Assert.Contains("tasknumlabel: 0/2", Game.Show());
+        // Both recipients on one spot: both zones fire in the same frame.
+        Car.m_transform.position = new Vector3(0, 0, -500);
+        parcel.DestinationObj[0].isEnter = parcel.DestinationObj[1].isEnter = true;
+        Do("wait 0.8");
+        Assert.Contains("tasknumlabel: 1/2", Game.Show());
+        Do("wait 1");
+        Assert.Contains("tasknumlabel: 2/2", Game.Show());
+        foreach (Checkcollider d in parcel.DestinationObj.GetRange(0, 2))
+            Assert.True(d.transform.parent.GetComponent<DesMan>().boxmesh.enabled);
+        Assert.Contains("ResultName: EXCELLENT", Game.Show());
     }
 
     [Fact]
