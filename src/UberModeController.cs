@@ -142,7 +142,7 @@ public class UberModeController : GameModeController
     }
     public void gameover_die()
     {
-        GameUIControllerNew.instance.gameover_taxi(1);
+        GameUIControllerNew.instance.GameOverUIEnter(0, 1);
     }
     public void TaxiTaskproduceController()
     {

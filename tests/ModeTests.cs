@@ -204,7 +204,7 @@ public class ModeTests : IDisposable
         Assert.Equal(2, Pref("finishtasknum"));
         Assert.Equal(1, Pref("dailytaskubernum"));
 
-        // Quickly on a new run: excellent, for no crashes; too slowly: time out.
+        // Quickly on a new run: excellent, for no crashes; too slowly: time out; into the guest: killed.
         Played("taskislock2", 0);
         Start("three");
         Until("choicetext: distance:");
@@ -216,16 +216,25 @@ public class ModeTests : IDisposable
         Assert.Contains("ResultName: EXCELLENT", Game.Show());
         Assert.Contains("CashAdd: +" + (450 + 45 + 90 + 225), Game.Show());
 
-        Played("taskislock2", 0);
-        Start("three");
-        Until("choicetext: distance:");
-        Do("tap AcceptTaskBtn", "wait 0.5");
-        UberModeController.instance.TimeofLimit = 2;
-        Do("wait 3.5");
-        show = Game.Show();
-        Assert.Contains("ResultName: FAILED", show);
-        Assert.Contains("warningLabel: Time out!", show);
-        Assert.Contains("CashAdd: +60", show);
+        foreach (bool hit in new[] { false, true })
+        {
+            Played("taskislock2", 0);
+            Start("three");
+            Until("choicetext: distance:");
+            Do("tap AcceptTaskBtn", "wait 0.5");
+            Transform guest = Shown(UberModeController.instance.startpoints).transform.parent;
+            if (hit)
+            {
+                Car.m_transform.position = guest.position + guest.forward * 0.5f;
+                Car.currentSpeed = 30;
+            }
+            else UberModeController.instance.TimeofLimit = 2;
+            Do("wait 3.5");
+            show = Game.Show();
+            Assert.Contains("ResultName: FAILED", show);
+            Assert.Contains("warningLabel: " + (hit ? "You killed the key person!" : "Time out!"), show);
+            Assert.Contains("CashAdd: +60", show);          // the task's fail reward
+        }
     }
 
     // ---------------------------------------------------------------- 3, 4. parcel and meal delivery
