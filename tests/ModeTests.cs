@@ -11,7 +11,6 @@ using Xunit;
 public class ModeTests : IDisposable
 {
     static PlayerCarController Car { get { return PlayerCarController.instance; } }
-    static GameController GC { get { return GameController.instance; } }
     static void Do(params string[] lines) { foreach (string l in lines) Assert.Equal("", Game.Do(l)); }
     static bool Active(string name) { return Game.Find(name) != null; }
     static int Pref(string key) { return PlayerPrefs.GetInt(key, -99); }
