@@ -85,7 +85,12 @@ public class ModeTests : IDisposable
         Assert.Contains(text, Game.Show());
     }
 
-    public void Dispose() { Time.timeScale = 1; GlobalInf.carCtrlType = CARCTRLTYPE.BUTTON; }
+    public void Dispose()
+    {
+        Time.timeScale = 1;
+        GlobalInf.carCtrlType = CARCTRLTYPE.BUTTON;
+        UnityEngine.Random.InitState(Environment.TickCount);    // the fixed seed stays in these tests
+    }
 
     /// <summary>Puts the car on the roads in turn (a new road rolls the street guests) until one stands in the street.</summary>
     static Checkcollider Hail()
