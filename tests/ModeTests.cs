@@ -353,6 +353,8 @@ public class ModeTests : IDisposable
         Assert.Equal(Prefabs.Start, Car.m_transform.position);
         Assert.Equal(PLAYERCARSTATE.FREE, PlayerCarState.instance.CurrentState);
         FirstSteps();
+        Do("wait 61");      // no pickup for a minute: the hint comes
+        Assert.Contains("taskcontent: Follow the flag on the minimap.", Game.Show());
 
         Car.m_transform.position = waiter.position + waiter.forward * 18f;
         Do("wait 0.2");
