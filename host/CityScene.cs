@@ -8,78 +8,12 @@
 // button carries a label "[tap]" so that `show` lists the buttons one can tap.
 using System.Reflection;
 using UnityEngine;
+using static Host.SceneKit;
 
 namespace Host
 {
     public static class CityScene
     {
-        static readonly Vector3 Parked = new Vector3(2000, 2000, 0);
-
-        /// <summary>Called at the end of Build (tests add what the other scene parts will bring).</summary>
-        public static System.Action extra;
-
-        // ---------------------------------------------------------------- shapes
-        static GameObject Obj(string name, Transform parent, bool active = true)
-        {
-            GameObject go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent, false);
-            if (!active) go.SetActive(false);
-            return go;
-        }
-
-        static Component Add(GameObject go, System.Type t)
-        {
-            if (t == typeof(GameObject) || t == typeof(Transform)) return go.transform;
-            Component c = go.AddComponent(t);
-            if (c is UIEventListener) go.AddComponent<UILabel>().text = "[tap]";
-            if (c is UITweener tw) { tw.enabled = false; tw.duration = 0.5f; }
-            return c;
-        }
-
-        /// <summary>For each field named in spec (space-separated), a child of parent named after it with the field's component; returns the last.</summary>
-        static Transform Put(object owner, Transform parent, string spec)
-        {
-            Transform last = null;
-            foreach (string name in spec.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries))
-            {
-                FieldInfo f = owner.GetType().GetField(name);
-                GameObject go = Obj(name, parent);
-                Component c = Add(go, f.FieldType);
-                f.SetValue(owner, f.FieldType == typeof(GameObject) ? (object)go : c);
-                last = go.transform;
-            }
-            return last;
-        }
-
-        static Transform At(Component c) { return c.transform; }
-
-        /// <summary>A screen the game switches on: the field's object, inactive and parked.</summary>
-        static Transform Win(object owner, Transform parent, string field, string caption)
-        {
-            Transform t = Put(owner, parent, field);
-            t.localPosition = Parked;
-            t.gameObject.SetActive(false);
-            if (caption != null) Label(t, "title", caption);
-            return t;
-        }
-
-        /// <summary>A panel the game only moves on and off screen: active, parked, its labels shown only while on screen.</summary>
-        static Transform Panel(object owner, Transform parent, string field, string caption)
-        {
-            Transform t = Put(owner, parent, field);
-            t.localPosition = Parked;
-            t.gameObject.AddComponent<OffScreen>();
-            if (caption != null) Label(t, "title", caption);
-            return t;
-        }
-
-        static UILabel Label(Transform parent, string name, string text)
-        {
-            UILabel l = Obj(name, parent).AddComponent<UILabel>();
-            l.text = text;
-            return l;
-        }
-
         static T Mode<T>(string name) where T : GameModeController { return Obj(name, null).AddComponent<T>(); }
 
         // ---------------------------------------------------------------- the scene
@@ -122,7 +56,6 @@ namespace Host
             Screens(root, ui);
             TaskTables(game);
 
-            if (extra != null) extra();
         }
 
         /// <summary>The looping music and engine, and two voices each for the pedestrian and guest cries.</summary>
@@ -244,19 +177,6 @@ namespace Host
             data.ReadUberFile();
             data.ReadTaxiFile();
             data.ReadTakeoutFile();
-        }
-    }
-
-    /// <summary>
-    /// The host's own stand-in for being off screen (not a game script): a panel that the game
-    /// hides by moving it far away keeps its labels out of `show` while it is there.
-    /// </summary>
-    public class OffScreen : MonoBehaviour
-    {
-        void LateUpdate()
-        {
-            bool on = Mathf.Abs(transform.localPosition.x) < 1000f && Mathf.Abs(transform.localPosition.y) < 1000f;
-            foreach (UILabel l in GetComponentsInChildren<UILabel>(true)) l.enabled = on;
         }
     }
 

@@ -13,6 +13,7 @@ namespace Host
                 if (args[i] == "--prefs") prefs = args[i + 1];
             if (Array.IndexOf(args, "--log") >= 0) Engine.log = Console.Out;
             Game.Boot(prefs);
+            UnityEngine.Random.InitState(Environment.TickCount);
             Console.Write(Game.Show());
             Engine.Run(5f);
             Console.Write(Game.Show());

@@ -54,6 +54,15 @@ namespace Host
             return t;
         }
 
+        /// <summary>A panel the game only moves on and off screen: active and parked.</summary>
+        public static Transform Panel(object owner, Transform parent, string field, string caption)
+        {
+            Transform t = Put(owner, parent, field);
+            t.localPosition = Parked;
+            if (caption != null) Label(t, "title", caption);
+            return t;
+        }
+
         public static T El<T>(T[] arr, int i, Transform parent, string name) where T : Component
         {
             T c = (T)Add(Obj(name, parent), typeof(T));

@@ -275,9 +275,11 @@ public class RoadTests
     [Fact]
     public void PedestriansComeOntoTheSidewalksAroundTheCar()
     {
+        Random.InitState(5);
         City();
         if (!HasCar || NPCPoolController.instance == null || NPCPoolController.instance.npcObjPrefabs.Count == 0) return; // runs once scene 2 has the car and the pedestrians
         PlayerCarController.instance.m_transform.position = new Vector3(150, 0, 100);
+        foreach (AIController old in NPCPoolController.instance.enableAIList.ToArray()) NPCPoolController.instance.RecycleAI(old);
         Game.Do("wait 4");
         List<AIController> walking = NPCPoolController.instance.enableAIList;
         int cap = VirtualminiMapController.instance.blockMap.GetBlockDate(new Vector3(150, 0, 100)).maxAINum;

@@ -48,6 +48,7 @@ namespace UnityEngine
             Input.Clear();
             Physics.Clear();
             AsyncOperation.Clear();
+            Random.InitState(0);
         }
 
         internal static void Register(GameObject go) { if (!go.isAsset) objects.Add(go); }
