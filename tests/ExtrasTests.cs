@@ -11,7 +11,7 @@ using Xunit;
 
 static class ExtrasRun
 {
-    static string NewSave() { string p = Path.GetTempFileName(); File.Delete(p); return p; }
+    static string NewSave() { return TestKit.NewSave(); }
 
     /// <summary>Clears every scene singleton left by an earlier run (first-wins ones would keep it).</summary>
     static void ClearSingletons()

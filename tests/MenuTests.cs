@@ -12,27 +12,9 @@ public class MenuTests
     static int Diamond { get { return Priv("Diamond"); } }
     static int Priv(string f) { return (int)typeof(ModeUIcontroller).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(M); }
 
-    /// <summary>A new run of the program on a save holding seed (key, value pairs; none = empty save), menu shown.</summary>
-    static void Launch(string prefs, params object[] seed)
-    {
-        foreach (System.Type t in new[] { typeof(ModeUIcontroller), typeof(popupUIController), typeof(GuideUIController), typeof(AchievementController),
-                 typeof(PlayerPrefsController), typeof(taskdatacontroller), typeof(UIinitController), typeof(Curvemove), typeof(MonoInstance<AudioController>) })
-            t.GetField("instance").SetValue(null, null);
-        Loading.loadlevel = 1;
-        ModeUIcontroller.showUI = 0;
-        PlayerPrefs.Save();
-        PlayerPrefs.filePath = prefs;
-        for (int i = 0; i < seed.Length; i += 2)
-        {
-            if (seed[i + 1] is int v) PlayerPrefs.SetInt((string)seed[i], v);
-            else PlayerPrefs.SetString((string)seed[i], (string)seed[i + 1]);
-        }
-        PlayerPrefs.Save();
-        Game.Boot(prefs);
-        Game.Do("wait 5");
-    }
+    static void Launch(string prefs, params object[] seed) { TestKit.Launch(prefs, seed); }
 
-    static string NewSave() { string p = System.IO.Path.GetTempFileName(); System.IO.File.Delete(p); return p; }
+    static string NewSave() { return TestKit.NewSave(); }
 
     /// <summary>A save past both tutorials, with the given extra values.</summary>
     static string Played(params object[] seed)

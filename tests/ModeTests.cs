@@ -15,37 +15,8 @@ public class ModeTests : IDisposable
     static bool Active(string name) { return Game.Find(name) != null; }
     static int Pref(string key) { return PlayerPrefs.GetInt(key, -99); }
 
-    static string NewSave() { string p = System.IO.Path.GetTempFileName(); System.IO.File.Delete(p); return p; }
-
-    /// <summary>A new run of the program on the save prefs with seed (key, value pairs) added, menu shown.</summary>
-    static void Launch(string prefs, params object[] seed)
-    {
-        foreach (Type t in new[] { typeof(ModeUIcontroller), typeof(popupUIController), typeof(GuideUIController), typeof(AchievementController),
-                 typeof(PlayerPrefsController), typeof(taskdatacontroller), typeof(UIinitController), typeof(Curvemove),
-                 typeof(GameController), typeof(GameUIControllerNew), typeof(FirstUIcontroller), typeof(prefsgamecon), typeof(PlayerCarState),
-                 typeof(PlayerCarController), typeof(FreeModeController), typeof(TaxiModeController), typeof(UberModeController),
-                 typeof(ExpressModeController), typeof(TakeoutModeController), typeof(GuideModeController), typeof(CitySenceController),
-                 typeof(VirtualminiMapController), typeof(Findwayedit), typeof(MonoInstance<AudioController>) })
-            t.GetField("instance").SetValue(null, null);
-        Time.timeScale = 1;
-        GlobalInf.carCtrlType = CARCTRLTYPE.BUTTON;
-        Loading.loadlevel = 1;
-        ModeUIcontroller.showUI = 0;
-        Loaddummyone.progress = 0;
-        GameUIControllerNew.adshowtimes = 0;
-        GuestAnimation.iscalltaxi = true;
-        PlayerPrefs.Save();
-        PlayerPrefs.filePath = prefs;
-        for (int i = 0; i < seed.Length; i += 2)
-        {
-            if (seed[i + 1] is int v) PlayerPrefs.SetInt((string)seed[i], v);
-            else PlayerPrefs.SetString((string)seed[i], (string)seed[i + 1]);
-        }
-        PlayerPrefs.Save();
-        Game.Boot(prefs);
-        UnityEngine.Random.InitState(7);
-        Game.Do("wait 5");
-    }
+    static void Launch(string prefs, params object[] seed) { TestKit.Launch(prefs, seed); }
+    static string NewSave() { return TestKit.NewSave(); }
 
     /// <summary>A save past the menu's tutorials with the given extra values, menu shown.</summary>
     static string Played(params object[] seed)
