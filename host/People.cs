@@ -15,15 +15,7 @@ namespace Host
 
         public static void Build()
         {
-            // NPCPoolController reads the city's npcProduceDistance in its Awake. RoadGrid makes the
-            // CitySenceController; a scene without one gets a bare one here.
-            CitySenceController city = null;
-            foreach (GameObject go in Engine.SceneObjects())
-                if (city == null) city = go.GetComponent<CitySenceController>();
-            if (city == null) city = new GameObject("CitySenceController").AddComponent<CitySenceController>();
-
             NPCPoolController pool = new GameObject("NPCPoolController").AddComponent<NPCPoolController>();
-            pool.citycon = city;
             pool.npcObjPrefabs = new List<AIController>();
             foreach (string path in Walkers)
             {

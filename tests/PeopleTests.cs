@@ -1,8 +1,6 @@
 // Issue 6: pedestrians walk, idle, die when hit; the pools and ragdolls; the hit limit. The city
 // is reached as the menu reaches it; the tests bring pedestrians out through GetNPC on a small ring
-// road far from the city, and hit them with a test car (a box on layer PlayerCar whose
-// PlayerCarController only carries currentSpeed). Tests marked "after the merge" need the city
-// scene's GameController and HUD and return at once while the scene has none.
+// road far from the city, and hit them with the city's car, its own driving off and its speed set.
 using System.Reflection;
 using Host;
 using UnityEngine;
@@ -49,33 +47,6 @@ public class PeopleTests : System.IDisposable
         if (spawner) return;
         if (CitySenceController.instance != null) CitySenceController.instance.enabled = false;
         foreach (AIController ai in Pool.enableAIList.ToArray()) Pool.RecycleAI(ai);
-    }
-
-    /// <summary>True once the city branch is in: its GameController with the HUD.</summary>
-    static bool Merged { get { return GameController.instance != null && GameUIControllerNew.instance != null; } }
-
-    /// <summary>Before the merge the scene has no GameController, sound or car state: bare ones stand in (the GameController without its Awake).</summary>
-    static void Core()
-    {
-        if (GameController.instance == null)
-        {
-            GameObject go = new GameObject("core");
-            go.SetActive(false);
-            GameController.instance = go.AddComponent<GameController>();
-            GameController.instance.curMode = go.AddComponent<FreeModeController>();
-        }
-        if (MonoInstance<AudioController>.instance == null)
-        {
-            GameObject go = new GameObject("audio");
-            go.SetActive(false);
-            AudioController a = go.AddComponent<AudioController>();
-            a.CarCrashCar = go.AddComponent<AudioSource>();
-            a.CarCrashHuman = go.AddComponent<AudioSource>();
-            a.crashgirl = new[] { go.AddComponent<AudioSource>(), go.AddComponent<AudioSource>() };
-            a.crashboy = new[] { go.AddComponent<AudioSource>(), go.AddComponent<AudioSource>() };
-            go.SetActive(true);
-        }
-        if (PlayerCarState.instance == null) new GameObject("state").AddComponent<PlayerCarState>();
     }
 
     /// <summary>The city's car at pos facing +z, its own driving off: it moves only as the test moves it.</summary>
@@ -205,7 +176,6 @@ public class PeopleTests : System.IDisposable
     public void HittingAPedestrianFastKillsItIntoARagdollWithTheCrashSound()
     {
         City();
-        Core();
         PlayerCarController car = Car(Far);
         AIController ai = Idle(Ring(), new Vector3(0, 0, -5));
         Vector3 head = ai.anima.transform.Find("hips/spine/head").localPosition;
@@ -225,7 +195,6 @@ public class PeopleTests : System.IDisposable
     public void HittingAGuestRecipientOrKeyPersonKillsThem()
     {
         City();
-        Core();
         PlayerCarController car = Car(Far);
         GuestAnimation guest = Guest<GuestAnimation>(Far + new Vector3(10, 0, 0));
         DesMan recipient = Guest<DesMan>(Far + new Vector3(20, 0, 0), 5);
@@ -248,7 +217,6 @@ public class PeopleTests : System.IDisposable
         Assert.True(courier.isDie);
         Assert.Same(RagDollPool.instance.kuaidiRagdoll, courier.ragDollObj);
         Assert.True(courier.ragDollObj.activeInHierarchy && !courier.boot.gameObject.activeSelf);
-        if (!Merged) { Object.DestroyImmediate(recipient.gameObject); Object.DestroyImmediate(courier.gameObject); return; }
         Game.Do("wait 2.2");
         Assert.Contains("You killed the key person!", Game.Show());
     }
@@ -280,10 +248,9 @@ public class PeopleTests : System.IDisposable
     }
 
     [Fact]
-    public void AfterTheMergeFiveHitsCountDownTheLabelAndEndTheRound()
+    public void FiveHitsCountDownTheLabelAndEndTheRound()
     {
         City();
-        if (!Merged) return;
         PlayerCarController car = Car(Far);
         RoadPointNew[] ring = Ring();
         for (int i = 0; i < 5; i++)
@@ -298,10 +265,9 @@ public class PeopleTests : System.IDisposable
     }
 
     [Fact]
-    public void AfterTheMergeAKilledGuestEndsTheRideWithItsFailureScreen()
+    public void AKilledGuestEndsTheRideWithItsFailureScreen()
     {
         City(Quality.High, GAMEMODE.UBER);
-        if (!Merged) return;
         PlayerCarController car = Car(Far);
         GuestAnimation guest = Guest<GuestAnimation>(Far + new Vector3(10, 0, 0));
         GuestAnimation.iscalltaxi = false;
@@ -313,10 +279,9 @@ public class PeopleTests : System.IDisposable
     }
 
     [Fact]
-    public void AfterTheMergeTheFirstHitAndCrashOfATaskShowTheFailedAchievements()
+    public void TheFirstHitAndCrashOfATaskShowTheFailedAchievements()
     {
         City(Quality.High, GAMEMODE.EXPRESS);
-        if (!Merged) return;
         PlayerCarController car = Car(Far);
         Hit(car, Idle(Ring(), new Vector3(0, 0, -5)).transform, 35);
         Game.Do("wait 0.2");
@@ -327,10 +292,9 @@ public class PeopleTests : System.IDisposable
     }
 
     [Fact]
-    public void AfterTheMergePedestriansComeOutNearTheCarUpToTheCap()
+    public void PedestriansComeOutNearTheCarUpToTheCap()
     {
         City(Quality.Low, GAMEMODE.FREE, true);
-        if (!Merged) return;
         Game.Do("wait 10");
         Vector3 car = PlayerCarController.instance.m_transform.position;
         Assert.InRange(Pool.enableAIList.Count, 1, 7);
@@ -369,7 +333,6 @@ public class PeopleTests : System.IDisposable
     public void KillSpeeds()
     {
         City();
-        Core();
         PlayerCarController car = Car(Far);
         RoadPointNew[] ring = Ring();
         AIController a = Idle(ring, new Vector3(0, 0, -5)), b = Idle(ring, new Vector3(10, 0, -5)), c = Idle(ring, new Vector3(20, 0, -5)), d = Idle(ring, new Vector3(30, 0, -5));
@@ -398,7 +361,6 @@ public class PeopleTests : System.IDisposable
     public void IdleLastsThreeSecondsAndTheDeadGoBackAfterThree()
     {
         City();
-        Core();
         PlayerCarController car = Car(Far);
         RoadPointNew[] ring = Ring();
         AIController ai = Idle(ring, new Vector3(0, 0, -5));
@@ -477,7 +439,6 @@ public class PeopleTests : System.IDisposable
     public void LowestQualityPlaysTheDieClipInsteadOfARagdoll()
     {
         City(Quality.Worst);
-        Core();
         PlayerCarController car = Car(Far);
         AIController ai = Idle(Ring(), new Vector3(0, 0, -5));
         Hit(car, ai.transform, 35);

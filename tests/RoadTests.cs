@@ -10,7 +10,6 @@ public class RoadTests
     static RoadInfoNew Road(int i) { return roadInfoListNew.instance.roadList[i]; }
     static RoadPointNew P(int road, int index) { return Road(road).roadPointList[index]; }
     static Minimap Map { get { return Object.FindObjectOfType<Minimap>(); } }
-    static bool HasCar { get { return PlayerCarController.instance != null; } }
 
     /// <summary>
     /// Scene 2 reached the way the menu's Continue does it. While scene 2 has no car (the car is
@@ -35,7 +34,6 @@ public class RoadTests
         Engine.LoadSceneNow(0);
         for (int i = 0; i < 300 && Application.loadedLevel != 2; i++) Engine.Step();
         Assert.Equal(2, Application.loadedLevel);
-        if (!HasCar) Map.enabled = false;
         Game.Do("wait 1");
     }
 
@@ -78,7 +76,6 @@ public class RoadTests
     public void HudMinimapFollowsTheCarAndTurnsWithIt()
     {
         City();
-        if (!HasCar) return; // runs once scene 2 makes the car
         Transform car = PlayerCarController.instance.m_transform;
         car.position = new Vector3(250, 0, 300);
         car.eulerAngles = new Vector3(0, 90, 0);
@@ -103,19 +100,10 @@ public class RoadTests
         City();
         GameObject camObj = Object.FindObjectOfType<Minimap>().transform.Find("minimapCamera").gameObject;
         Assert.False(camObj.activeSelf);
-        if (HasCar)
-        {
-            PlayerCarController.instance.m_transform.position = new Vector3(150, 0, 103);
-            GameUIControllerNew.instance.OnClickminimapBtn(null);
-            Game.Do("wait 1");
-            Assert.True(GameController.instance.curMode.timestop);
-        }
-        else
-        {
-            // Without the car there is no route to draw from: the lowest quality shows the flag only.
-            SetQuality(Quality.Worst);
-            camObj.SetActive(true);
-        }
+        PlayerCarController.instance.m_transform.position = new Vector3(150, 0, 103);
+        GameUIControllerNew.instance.OnClickminimapBtn(null);
+        Game.Do("wait 1");
+        Assert.True(GameController.instance.curMode.timestop);
         Assert.True(camObj.activeInHierarchy);
         Camera cam = camObj.GetComponent<Camera>();
         Assert.Equal(60, cam.orthographicSize);
@@ -132,26 +120,12 @@ public class RoadTests
         Near(new Vector3(ToMap(target).x, flag.position.y, ToMap(target).z), flag.position, 0.1f);
         Assert.Equal(flag.position.x, Map.curDesPos.x, 3);
 
-        // The route line: from the car (or a given point) along the roads to the tap.
-        if (HasCar)
-        {
-            Assert.True(Map.isDrawLinePath);
-            Assert.Same(Road(16), Map.end.roadInfo);
-        }
-        else
-        {
-            Finder();
-            Map.DrawPathLine(P(0, 2), P(16, 2), new Vector3(145, 0, 100), target);
-        }
+        // The route line: from the car along the roads to the tap.
+        Assert.True(Map.isDrawLinePath);
+        Assert.Same(Road(16), Map.end.roadInfo);
         Vector3[] line = Map.linerenderer.positions;
         Assert.True(line.Length >= 3, "line points: " + line.Length);
-        Vector3 lineEnd = HasCar ? new Vector3(200, 0, 250) : target;     // the car's route ends on the road beside the tap
-        Near(ToMap(lineEnd) + Vector3.up, line[line.Length - 1], 0.1f);
-        if (!HasCar)
-        {
-            Near(ToMap(new Vector3(145, 0, 100)) + Vector3.up, line[0]);
-            Assert.Contains(line, v => (v - ToMap(new Vector3(200, 0, 100)) - Vector3.up).magnitude < 0.05f);
-        }
+        Near(ToMap(new Vector3(200, 0, 250)) + Vector3.up, line[line.Length - 1], 0.1f);     // the route ends on the road beside the tap
 
         // One finger pans the map; two fingers pinch: closer zooms out, apart zooms back in.
         Vector3 before = camObj.transform.localPosition;
@@ -165,13 +139,10 @@ public class RoadTests
         Touch(T(TouchPhase.Moved, new Vector3(400, 360, 0)), T(TouchPhase.Moved, new Vector3(900, 360, 0)));
         Assert.Equal(62, cam.orthographicSize);
 
-        if (HasCar)
-        {
-            GameUIControllerNew.instance.OnClickminimapbackBtn(null);
-            Game.Do("wait 1.5");
-            Assert.False(camObj.activeSelf);
-            Assert.False(GameController.instance.curMode.timestop);
-        }
+        GameUIControllerNew.instance.OnClickminimapbackBtn(null);
+        Game.Do("wait 1.5");
+        Assert.False(camObj.activeSelf);
+        Assert.False(GameController.instance.curMode.timestop);
     }
 
     [Fact]
@@ -277,7 +248,6 @@ public class RoadTests
     {
         Random.InitState(5);
         City();
-        if (!HasCar || NPCPoolController.instance == null || NPCPoolController.instance.npcObjPrefabs.Count == 0) return; // runs once scene 2 has the car and the pedestrians
         PlayerCarController.instance.m_transform.position = new Vector3(150, 0, 100);
         foreach (AIController old in NPCPoolController.instance.enableAIList.ToArray()) NPCPoolController.instance.RecycleAI(old);
         Game.Do("wait 4");
