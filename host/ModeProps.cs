@@ -137,6 +137,19 @@ namespace Host
             return Zone(go.transform, name + "zone");
         }
 
+        /// <summary>The five drop-offs of a delivery mode (recipients name0..name4) and their minimap flags.</summary>
+        static List<Checkcollider> Stops(string name, string flag, Minimap minimap, minimapCamera big, out List<minimapFlaginfo> flags)
+        {
+            List<Checkcollider> zones = new List<Checkcollider>();
+            flags = new List<minimapFlaginfo>();
+            for (int i = 0; i < 5; i++)
+            {
+                zones.Add(Recipient(name + i, i));
+                flags.Add(Flag(flag + i, minimap, big));
+            }
+            return zones;
+        }
+
         static minimapFlaginfo Flag(string name, Minimap minimap, minimapCamera big)
         {
             GameObject go = Obj(name, minimap == null ? null : minimap.transform, false);
@@ -187,26 +200,14 @@ namespace Host
             ExpressModeController express = game.ExpressMode;
             express.ExpressPostman = KeyPerson("courier", true);
             express.MinimapExpressStartObj = Flag("expressstartflag", minimap, big);
-            express.DestinationObj = new List<Checkcollider>();
-            express.MinimapDesObj = new List<minimapFlaginfo>();
-            for (int i = 0; i < 5; i++)
-            {
-                express.DestinationObj.Add(Recipient("parcelrecipient" + i, i));
-                express.MinimapDesObj.Add(Flag("parcelflag" + i, minimap, big));
-            }
+            express.DestinationObj = Stops("parcelrecipient", "parcelflag", minimap, big, out express.MinimapDesObj);
             express.desnum = new[] { 1, 2, 3, 3, 4 };
             express.hintcontent = new[] { "Deliver the parcels to the flags on the map before time runs out." };
 
             TakeoutModeController takeout = game.TakeoutMode;
             takeout.takeoutman = KeyPerson("waiter", false);
             takeout.MinimapTakeoutStartObj = Flag("takeoutstartflag", minimap, big);
-            takeout.DestinationObj = new List<Checkcollider>();
-            takeout.MinimapDesObj = new List<minimapFlaginfo>();
-            for (int i = 0; i < 5; i++)
-            {
-                takeout.DestinationObj.Add(Recipient("mealcustomer" + i, i));
-                takeout.MinimapDesObj.Add(Flag("mealflag" + i, minimap, big));
-            }
+            takeout.DestinationObj = Stops("mealcustomer", "mealflag", minimap, big, out takeout.MinimapDesObj);
             takeout.desnum = new[] { 1, 2, 3, 3, 4 };
             takeout.hintcontent = new[] { "Deliver the meals to the flags on the map before time runs out." };
 

@@ -6,6 +6,7 @@ using System;
 using Host;
 using UnityEngine;
 using Xunit;
+using static TestKit;
 
 public class CityTests : IDisposable
 {
@@ -13,9 +14,6 @@ public class CityTests : IDisposable
     static GameUIControllerNew Ui { get { return GameUIControllerNew.instance; } }
     static Vector3 Pos { get { return Car.m_transform.position - Prefabs.Start; } }
     static float Heading { get { return Car.m_transform.eulerAngles.y; } }
-
-    static void Do(params string[] lines) { foreach (string l in lines) Assert.Equal("", Game.Do(l)); }
-    static bool Active(string name) { return Game.Find(name) != null; }
 
     /// <summary>
     /// Into the city as the menu sends a player there (ModeUIcontroller.OnClickContinueBtn): free

@@ -8,10 +8,10 @@ using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
+using static TestKit;
 
 static class ExtrasRun
 {
-    static string NewSave() { return TestKit.NewSave(); }
 
     /// <summary>Clears every scene singleton left by an earlier run (first-wins ones would keep it).</summary>
     static void ClearSingletons()

@@ -4,6 +4,7 @@ using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
+using static TestKit;
 
 public class MenuTests
 {
@@ -11,25 +12,6 @@ public class MenuTests
     static int Money { get { return Priv("Money"); } }
     static int Diamond { get { return Priv("Diamond"); } }
     static int Priv(string f) { return (int)typeof(ModeUIcontroller).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(M); }
-
-    static void Launch(string prefs, params object[] seed) { TestKit.Launch(prefs, seed); }
-
-    static string NewSave() { return TestKit.NewSave(); }
-
-    /// <summary>A save past both tutorials, with the given extra values.</summary>
-    static string Played(params object[] seed)
-    {
-        string p = NewSave();
-        object[] all = new object[seed.Length + 6];
-        new object[] { "FirstTime", 0, "mainsecond", 0, "modefirsttime", 0 }.CopyTo(all, 0);
-        seed.CopyTo(all, 6);
-        Launch(p, all);
-        return p;
-    }
-
-    static void Do(params string[] lines) { foreach (string l in lines) Assert.Equal("", Game.Do(l)); }
-    static bool Active(string name) { return Game.Find(name) != null; }
-    static int Pref(string key) { return PlayerPrefs.GetInt(key, -99); }
 
     // ---------------------------------------------------------------- 1. launch and tutorials
     [Fact]

@@ -7,27 +7,11 @@ using System;
 using Host;
 using UnityEngine;
 using Xunit;
+using static TestKit;
 
 public class ModeTests : IDisposable
 {
     static PlayerCarController Car { get { return PlayerCarController.instance; } }
-    static void Do(params string[] lines) { foreach (string l in lines) Assert.Equal("", Game.Do(l)); }
-    static bool Active(string name) { return Game.Find(name) != null; }
-    static int Pref(string key) { return PlayerPrefs.GetInt(key, -99); }
-
-    static void Launch(string prefs, params object[] seed) { TestKit.Launch(prefs, seed); }
-    static string NewSave() { return TestKit.NewSave(); }
-
-    /// <summary>A save past the menu's tutorials with the given extra values, menu shown.</summary>
-    static string Played(params object[] seed)
-    {
-        string p = NewSave();
-        object[] all = new object[seed.Length + 6];
-        new object[] { "FirstTime", 0, "mainsecond", 0, "modefirsttime", 0 }.CopyTo(all, 0);
-        seed.CopyTo(all, 6);
-        Launch(p, all);
-        return p;
-    }
 
     /// <summary>From the menu into the city: free play's taxi, or the quest board's slot, then the garage's Continue; the loading cover gone.</summary>
     static void Start(string slot)

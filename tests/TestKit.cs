@@ -1,8 +1,14 @@
 // What the tests share: a new save, and a new run of the program on a save as a player starts it.
+using Host;
 using UnityEngine;
+using Xunit;
 
 static class TestKit
 {
+    public static void Do(params string[] lines) { foreach (string l in lines) Assert.Equal("", Game.Do(l)); }
+    public static bool Active(string name) { return Game.Find(name) != null; }
+    public static int Pref(string key) { return PlayerPrefs.GetInt(key, -99); }
+
     public static string NewSave() { string p = System.IO.Path.GetTempFileName(); System.IO.File.Delete(p); return p; }
 
     /// <summary>A new run of the program on the save prefs with seed (key, value pairs) added, menu shown: the
@@ -31,8 +37,19 @@ static class TestKit
             else PlayerPrefs.SetString((string)seed[i], (string)seed[i + 1]);
         }
         PlayerPrefs.Save();
-        Host.Game.Boot(prefs);
+        Game.Boot(prefs);
         Random.InitState(7);
-        Host.Game.Do("wait 5");
+        Game.Do("wait 5");
+    }
+
+    /// <summary>A save past the menu's tutorials with the given extra values, menu shown.</summary>
+    public static string Played(params object[] seed)
+    {
+        string p = NewSave();
+        object[] all = new object[seed.Length + 6];
+        new object[] { "FirstTime", 0, "mainsecond", 0, "modefirsttime", 0 }.CopyTo(all, 0);
+        seed.CopyTo(all, 6);
+        Launch(p, all);
+        return p;
     }
 }

@@ -27,7 +27,7 @@ public class UIPanel : MonoBehaviour
     public float alpha
     {
         get { return mAlpha; }
-        set { mAlpha = value < 0f ? 0f : (value > 1f ? 1f : value); }
+        set { mAlpha = Mathf.Clamp01(value); }
     }
 
     public float width

@@ -1,4 +1,5 @@
 // Part of the stand-in for the NGUI UI library, written for this project.
+using UnityEngine;
 
 /// <summary>
 /// A widget showing one picture of an atlas, named by spriteName. fillAmount (0..1) is the
@@ -18,6 +19,6 @@ public class UISprite : UIWidget
     public float fillAmount
     {
         get { return mFillAmount; }
-        set { mFillAmount = value < 0f ? 0f : (value > 1f ? 1f : value); }
+        set { mFillAmount = Mathf.Clamp01(value); }
     }
 }
