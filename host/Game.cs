@@ -32,6 +32,20 @@ namespace Host
             return null;
         }
 
+        /// <summary>The active object called name if a touch reaches it: NGUI gives none to an object whose own widget is not drawn.</summary>
+        static GameObject Touchable(string name)
+        {
+            GameObject go = Find(name);
+            return go != null && Drawn(go) ? go : null;
+        }
+
+        static bool Drawn(GameObject go)
+        {
+            foreach (UIWidget w in go.GetComponents<UIWidget>())
+                if (!w.enabled) return false;
+            return true;
+        }
+
         /// <summary>The game hides a screen by moving it to (2000, 2000, 0): such an object is off the screen.</summary>
         static bool Parked(Transform t)
         {
@@ -50,7 +64,7 @@ namespace Host
             switch (p[0])
             {
                 case "tap":
-                    if ((go = Find(arg)) == null) return "no active object " + arg + "\n";
+                    if ((go = Touchable(arg)) == null) return "no active object " + arg + "\n";
                     UIEventListener.SendPress(go, true);
                     Engine.Step();
                     UIEventListener.SendPress(go, false);
@@ -59,12 +73,12 @@ namespace Host
                     return "";
                 case "hold":
                 case "release":
-                    if ((go = Find(arg)) == null) return "no active object " + arg + "\n";
+                    if ((go = Touchable(arg)) == null) return "no active object " + arg + "\n";
                     UIEventListener.SendPress(go, p[0] == "hold");
                     Engine.Step();
                     return "";
                 case "drag":
-                    if ((go = Find(arg)) == null || p.Length < 4) return "no active object " + arg + "\n";
+                    if ((go = Touchable(arg)) == null || p.Length < 4) return "no active object " + arg + "\n";
                     // The finger goes down mid-screen, moves by DX, DY over five frames and lifts:
                     // the object's listener and the touch screen both see it.
                     Vector2 d = new Vector2(Num(p[2]), Num(p[3])), at = new Vector2(Screen.width / 2, Screen.height / 2);
@@ -116,7 +130,7 @@ namespace Host
             {
                 if (!go.activeInHierarchy || Parked(go.transform)) continue;
                 UILabel label = go.GetComponent<UILabel>();
-                if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
+                if (label != null && label.enabled && !string.IsNullOrEmpty(label.text) && (label.text != "[tap]" || Drawn(go)))
                     sb.Append(go.name).Append(": ").Append(label.text.Replace("\n", " ")).Append('\n');
                 GUIText gt = go.GetComponent<GUIText>();
                 if (gt != null && gt.enabled && !string.IsNullOrEmpty(gt.text))

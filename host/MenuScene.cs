@@ -103,9 +103,10 @@ namespace Host
             Put(m, At(m.DiamondBuyBtn), "uidiamondprice");
             Put(m, At(m.saleflag), "garagesalelabel");
             Put(m, m.uilockflag.transform, "uilocklabel");
-            Put(m, At(m.topspeedUpBtn), "ui_speed_btn");
-            Put(m, At(m.accUpBtn), "ui_acc_btn");
-            Put(m, At(m.steerUpBtn), "ui_steer_btn");
+            // The stat buttons' own sprites: a locked car's are switched off, and take no touch.
+            m.ui_speed_btn = m.topspeedUpBtn.gameObject.AddComponent<UISprite>();
+            m.ui_acc_btn = m.accUpBtn.gameObject.AddComponent<UISprite>();
+            m.ui_steer_btn = m.steerUpBtn.gameObject.AddComponent<UISprite>();
             m.circles = new Transform[8];
             for (int i = 0; i < 8; i++) m.circles[i] = Obj("circle" + i, garage).transform;
             Readout(garage, m, false);

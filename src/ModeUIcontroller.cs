@@ -1715,6 +1715,7 @@ public class ModeUIcontroller : MonoBehaviour
         // indexed by the current level, so each list needs four entries.
         if (carinfo[currentCar].speedlv < 4)
         {
+            NGUITools.SetActive(buy_speedbtn.gameObject, true);
             content_speed.text = carinfo[currentCar].maxspeed + " + " + cardata[currentCar].attaingeldata[0].addnum + "km/h.";
             if (cardata[currentCar].uppricedata[0].buytype[carinfo[currentCar].speedlv] == 1)
             {
@@ -1738,6 +1739,7 @@ public class ModeUIcontroller : MonoBehaviour
         carinfoupdte_changetxt(1);
         if (carinfo[currentCar].acclv < 4)
         {
+            NGUITools.SetActive(buy_accbtn.gameObject, true);
             content_acc.text = carinfo[currentCar].acc + " to " + (carinfo[currentCar].acc + cardata[currentCar].attaingeldata[1].addnum) + ".";
             if (cardata[currentCar].uppricedata[1].buytype[carinfo[currentCar].acclv] == 1)
             {
@@ -1761,6 +1763,7 @@ public class ModeUIcontroller : MonoBehaviour
         carinfoupdte_changetxt(2);
         if (carinfo[currentCar].steeranglelv < 4)
         {
+            NGUITools.SetActive(buy_steerbtn.gameObject, true);
             content_steer.text = carinfo[currentCar].steerangle + " to " + (carinfo[currentCar].steerangle + cardata[currentCar].attaingeldata[2].addnum) + ".";
             if (cardata[currentCar].uppricedata[2].buytype[carinfo[currentCar].steeranglelv] == 1)
             {

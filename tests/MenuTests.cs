@@ -144,6 +144,29 @@ public class MenuTests
         Assert.Equal(180, M.carinfo[0].acc);
     }
 
+    /// <summary>Issue 12: a window that showed MAX still offers the next car's upgrade.</summary>
+    [Fact]
+    public void UpgradeIsOfferedOnTheNextCarAfterMax()
+    {
+        Played("MoneyAmount", 1000, "carlock1", 0, "speedlv0", 4);
+        Do("tap GaregeBtn", "wait 1", "tap topspeedUpBtn", "wait 0.5");
+        Assert.False(Active("buy_speedbtn"));
+        Do("tap close_speedbtn", "tap NextBtn", "wait 0.6", "tap topspeedUpBtn", "wait 0.5", "tap buy_speedbtn");
+        Assert.Equal(700, Money);
+        Assert.Contains("speed 70 lv1", Game.Show());
+    }
+
+    /// <summary>Issue 12: a locked car's stat buttons are not drawn and take no touch.</summary>
+    [Fact]
+    public void LockedCarTakesNoUpgrade()
+    {
+        Played("MoneyAmount", 1000);
+        Do("tap GaregeBtn", "wait 1", "tap NextBtn", "wait 0.6");
+        Assert.Equal("no active object topspeedUpBtn\n", Game.Do("tap topspeedUpBtn"));
+        Assert.DoesNotContain("steerUpBtn: [tap]", Game.Show());
+        Assert.Equal(1000, Money);
+    }
+
     // ---------------------------------------------------------------- 5. paint
     [Fact]
     public void PaintBuysANewColourAndAppliesAnOwnedOne()
