@@ -55,7 +55,7 @@ namespace Host
             Hud(root, game, ui);
             Screens(root, ui);
             TaskTables(game);
-
+            Traffic();
         }
 
         /// <summary>The looping music and engine, and two voices each for the pedestrian and guest cries.</summary>
@@ -177,6 +177,24 @@ namespace Host
             data.ReadUberFile();
             data.ReadTaxiFile();
             data.ReadTakeoutFile();
+        }
+
+        /// <summary>
+        /// Two parked cars on layer "AICar" stand in for the traffic, facing north: one in the lane of
+        /// the start road 100 m north of the start, one on the road x = 300, off the first play's route.
+        /// </summary>
+        static void Traffic()
+        {
+            Vector3[] spots = { Prefabs.Start + new Vector3(0f, 0f, 100f), new Vector3(300f, 0f, 150f) };
+            for (int i = 0; i < spots.Length; i++)
+            {
+                GameObject car = Obj("parkedcar" + i, null);
+                car.layer = LayerMask.NameToLayer("AICar");
+                car.transform.position = spots[i];
+                BoxCollider box = car.AddComponent<BoxCollider>();
+                box.size = new Vector3(2f, 1.5f, 4.5f);
+                box.center = new Vector3(0f, 0.75f, 0f);
+            }
         }
     }
 

@@ -231,6 +231,27 @@ public class ModeTests : IDisposable
     }
 
     [Fact]
+    public void ACarHitOnTheWayCostsTheCarRubBonusAndTheExcellentGrade()
+    {
+        Played("MoneyAmount", 0);
+        Start("one");
+        Do("hold car_AccBtn");          // straight north into the car parked at (100, 250)
+        Until("caritemtext: No car rubbed!", 15);
+        Assert.Contains("crashes 1 cars", Game.Show());
+        Do("release car_AccBtn");
+        TakeoutModeController meal = TakeoutModeController.instance;
+        StopAt(meal.takeoutman);
+        Do("wait 1.2");
+        StopAt(meal.DestinationObj.Find(d => d.gameObject.activeInHierarchy));
+        Do("wait 1.2");
+        string show = Game.Show();
+        Assert.Contains("ResultName: GOOD", show);
+        Assert.Contains("carrubcash: +0", show);
+        Assert.Contains("CashAdd: +220", show);
+        Assert.Equal(1, Pref("CrashCarNum"));
+    }
+
+    [Fact]
     public void ParcelDeliveryFailsWhenTheCourierIsHitOrTimeRunsOut()
     {
         Played("taskislock1", 0, "MoneyAmount", 0);
