@@ -1,5 +1,6 @@
 // Scene 2, the city: GameController with its six mode controllers, the HUD and its overlay screens
-// (GameUIControllerNew), the guide's controller, the save, the car state, the pools, the sounds,
+// (GameUIControllerNew) under the UI camera oldUIcam, the big map's screen under minimapUIcam,
+// the guide's controller, the save, the car state, the pools, the sounds,
 // the chase camera with its view switch and rotate area, the loading cover, and ReadTaskData, whose
 // readers fill the modes' level tables from Resources/TXTDATA/task.txt as the editor did. The roads,
 // the minimap and the city manager come from RoadGrid, the pedestrians from People, what the
@@ -52,8 +53,12 @@ namespace Host
             change.cam = camera.transform;
             change.camC = chase;
 
-            Hud(root, game, ui);
+            // The UI cameras: oldUIcam holds the HUD and the city's screens, minimapUIcam the big map's.
+            Put(ui, root, "oldUIcam minimapUIcam");
+            ui.minimapUIcam.SetActive(false);
+            Hud(ui.oldUIcam.transform, game, ui);
             Screens(root, ui);
+            BigMap(root, ui);
             TaskTables(game);
             Traffic();
         }
@@ -110,45 +115,57 @@ namespace Host
             Put(ui, root, "blackscreen");
             ui.blackscreen.from = 0f; ui.blackscreen.to = 1f;
 
-            Panel(ui, root, "PauseBG", null);
-            Transform pause = Panel(ui, root, "PauseUI", "PAUSED: ContinueBtn, optionsBtn, exitBtn");
+            Transform cam = ui.oldUIcam.transform;
+            Panel(ui, cam, "PauseBG", null);
+            Transform pause = Panel(ui, cam, "PauseUI", "PAUSED: ContinueBtn, optionsBtn, exitBtn");
             Put(ui, pause, "ContinueBtn optionsBtn exitBtn");
 
-            Transform options = Win(ui, root, "optionsUI", "OPTIONS: MusicBtn, SfxBtn, controllBtn (buttons/slider), CreditsBtn, optionsCloseBtn");
+            Transform options = Win(ui, cam, "optionsUI", "OPTIONS: MusicBtn, SfxBtn, controllBtn (buttons/slider), CreditsBtn, optionsCloseBtn");
             Put(ui, options, "MusicBtn SfxBtn controllBtn CreditsBtn optionsCloseBtn musicselect sfxselect selectsprite");
             CityReadout toggles = Obj("settings", options).AddComponent<CityReadout>();
             toggles.label = toggles.gameObject.AddComponent<UILabel>();
             toggles.settings = true;
-            Transform credits = Win(ui, root, "creditsUI", "CREDITS");
+            Transform credits = Win(ui, cam, "creditsUI", "CREDITS");
             Put(ui, credits, "creditsclose");
 
-            Transform offer = Panel(ui, root, "TaskChoiceUI", "ONLINE ORDER");
+            Transform offer = Panel(ui, cam, "TaskChoiceUI", "ONLINE ORDER");
             ui.TaskChoiceUI.from = Parked;
             Put(ui, offer, "choicetext AcceptTaskBtn GiveUpTaskBtn");
-            Transform hail = Panel(ui, root, "TaxiChoiceui", "TAXI");
+            Transform hail = Panel(ui, cam, "TaxiChoiceui", "TAXI");
             ui.TaxiChoiceui.from = Parked;
             Put(ui, hail, "taxichoiceuilabel accepttaxibtn giveuptaxibtn");
 
-            Transform over = Win(ui, root, "GameOverUI", "RESULT");
+            Transform over = Win(ui, cam, "GameOverUI", "RESULT");
             Put(ui, over, "ResultName ExpAdd CashAdd SuccessFlag SuccessRing FailFlag warningFlag warningLabel GameOverBackBtn");
             Put(ui, over, "gamepasscash gamepassexp gamepassflag npchitcash npchitexp npchitflag carrubcash carrubexp carrubflag perfectdrcash perfectdrexp perfectdrflag");
-            Transform taxi = Win(ui, root, "gameoverui_taxi", "TAXI RESULT");
+            Transform taxi = Win(ui, cam, "gameoverui_taxi", "TAXI RESULT");
             Put(ui, taxi, "allpersonnum allmoney_taxi allexp_taxi onlinepernum onlinecash onlineexp offlinepernum offlinecash offlineexp taxiwarningflag taxiwarnlabel taxi_exitbtn");
-            Transform free = Win(ui, root, "gameoverUIfree", "FREE ROAM RESULT: distance and time");
+            Transform free = Win(ui, cam, "gameoverUIfree", "FREE ROAM RESULT: distance and time");
             Put(ui, free, "dislabel gametimelabel freewarningflag freewarnreason freeexitbtn");
 
-            Transform money = Panel(ui, root, "popmoneyobj", null);
+            Transform money = Panel(ui, cam, "popmoneyobj", null);
             ui.popmoneyani = money.gameObject.AddComponent<Animation>();
             Put(ui, money, "rewardlabel conlabel popmoney_okbtn");
-            Panel(ui, root, "npcitemobj", null);
+            Panel(ui, cam, "npcitemobj", null);
             ui.npcitemalpha = (TweenAlpha)Add(ui.npcitemobj.gameObject, typeof(TweenAlpha));
             Put(ui, ui.npcitemobj, "npcitemtext");
-            Panel(ui, root, "caritemobj", null);
+            Panel(ui, cam, "caritemobj", null);
             ui.caritemalpha = (TweenAlpha)Add(ui.caritemobj.gameObject, typeof(TweenAlpha));
             Put(ui, ui.caritemobj, "caritemtext");
+        }
 
-            Put(ui, root, "oldUIcam minimapUIcam");
-            ui.minimapUIcam.SetActive(false);
+        /// <summary>
+        /// The big map's screen on its UI camera, and the map read-out: a touch on maparea lands on
+        /// the map, which minimapCamera reads (a still touch sets a destination, a moving one pans).
+        /// </summary>
+        static void BigMap(Transform root, GameUIControllerNew ui)
+        {
+            Transform map = ui.minimapUIcam.transform;
+            Label(map, "title", "MAP: drag maparea 0 0 sets a destination, drag maparea DX DY pans, minimapBackBtn");
+            Put(ui, map, "minimapBackBtn");
+            Add(Obj("maparea", map), typeof(UIEventListener));
+            MapReadout readout = Obj("map", root).AddComponent<MapReadout>();
+            readout.label = readout.gameObject.AddComponent<UILabel>();
         }
 
         /// <summary>The level tables (five levels each), filled by ReadTaskData's readers from "task".</summary>
@@ -195,6 +212,37 @@ namespace Host
                 box.size = new Vector3(2f, 1.5f, 4.5f);
                 box.center = new Vector3(0f, 0.75f, 0f);
             }
+        }
+    }
+
+    /// <summary>
+    /// The host's own read-out (not a game script): the minimap marker's place (map units) and
+    /// turn, whether the big map is open, the tapped destination flag and the route line's ends,
+    /// in the city's metres.
+    /// </summary>
+    public class MapReadout : MonoBehaviour
+    {
+        public UILabel label;
+
+        void LateUpdate()
+        {
+            GameUIControllerNew ui = GameUIControllerNew.instance;
+            if (ui == null || PlayerCarController.instance == null) return;
+            Minimap m = ui.minimap;
+            Transform p = m.minimapPlayer.transform;
+            string s = "marker at (" + p.localPosition.x.ToString("0.0") + ", " + p.localPosition.z.ToString("0.0") + ") turn "
+                + Mathf.RoundToInt(p.localEulerAngles.y) + "; big map " + (ui.minimapUIcam.activeSelf ? "open" : "closed");
+            if (m.clickflag.gameObject.activeSelf) s += "; flag at " + World(ui, m.clickflag.position);
+            LineRenderer line = m.linerenderer;
+            if (line.positionCount > 0)
+                s += "; route " + line.positionCount + " points from " + World(ui, line.GetPosition(0)) + " to " + World(ui, line.GetPosition(line.positionCount - 1));
+            label.text = s;
+        }
+
+        static string World(GameUIControllerNew ui, Vector3 mapPoint)
+        {
+            Vector3 w = ui.minicamera.ChangeToWorldPos(mapPoint);
+            return "(" + Mathf.RoundToInt(w.x) + ", " + Mathf.RoundToInt(w.z) + ")";
         }
     }
 

@@ -212,7 +212,7 @@ namespace Host
             takeout.hintcontent = new[] { "Deliver the meals to the flags on the map before time runs out." };
 
             Guide(game.GuideMode, minimap, big);
-            Tutorial(Object.FindObjectOfType<FirstUIcontroller>(), ui, hud.parent);
+            Tutorial(Object.FindObjectOfType<FirstUIcontroller>(), ui, hud.root);
 
             ModeReadout readout = Obj("stops", hud).AddComponent<ModeReadout>();
             readout.label = readout.gameObject.AddComponent<UILabel>();

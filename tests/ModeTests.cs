@@ -235,6 +235,7 @@ public class ModeTests : IDisposable
     {
         Played("MoneyAmount", 0);
         Start("one");
+        Assert.Contains("points from (100, 150) to", Game.Show());  // to the waiter
         Do("hold car_AccBtn");          // straight north into the car parked at (100, 250)
         Until("caritemtext: No car rubbed!", 15);
         Assert.Contains("crashes 1 cars", Game.Show());

@@ -94,6 +94,29 @@ public class RoadTests
         Assert.Equal(car.eulerAngles.y, Map.miniMapObj.transform.localEulerAngles.y, 0);
     }
 
+    /// <summary>Issue 13, by typed commands in free roam: the big map's screen stands in for the HUD, takes a tap and goes back.</summary>
+    [Fact]
+    public void BigMapScreenTakesATapInPlaceOfTheHudByCommands()
+    {
+        SetQuality(Quality.High);
+        TestKit.Played();
+        TestKit.Do("tap classicmodeBtn", "wait 1", "tap uberbtn", "wait 1", "tap ContinueBtn", "wait 8");
+        string before = MapLine();
+        TestKit.Do("hold car_AccBtn", "wait 2", "release car_AccBtn");
+        Assert.NotEqual(before, MapLine());
+        Assert.DoesNotContain("minimapBackBtn", Game.Show());
+        TestKit.Do("tap minimapBtn", "wait 1");
+        Assert.Contains("minimapBackBtn: [tap]", Game.Show());
+        Assert.False(TestKit.Active("car_AccBtn"));
+        TestKit.Do("drag maparea 100 0", "drag maparea 0 0");
+        Assert.Matches(@"big map open; flag at \((\d+), (\d+)\); route \d+ points from \(100, 1\d\d\) to \(\1, \2\)", MapLine());
+        TestKit.Do("tap minimapBackBtn", "wait 1.5");
+        Assert.True(TestKit.Active("car_AccBtn"));
+        Assert.DoesNotContain("minimapBackBtn", Game.Show());
+    }
+
+    static string MapLine() { return System.Array.Find(Game.Show().Split('\n'), l => l.StartsWith("map: ")); }
+
     [Fact]
     public void BigMapTapSetsFlagAndRouteThenPansZoomsAndCloses()
     {
