@@ -261,8 +261,7 @@ namespace Host
         {
             if (settings)
             {
-                label.text = "music " + (GlobalInf.ismusic ? "on" : "off") + ", sound " + (GlobalInf.issfx ? "on" : "off")
-                    + ", control " + (GlobalInf.carCtrlType == CARCTRLTYPE.SLIDE ? "slider" : "buttons");
+                label.text = Settings();
                 return;
             }
             PlayerCarController car = PlayerCarController.instance;

@@ -298,8 +298,7 @@ namespace Host
         {
             if (options)
             {
-                label.text = "music " + (GlobalInf.ismusic ? "on" : "off") + ", sound " + (GlobalInf.issfx ? "on" : "off")
-                    + ", control " + (GlobalInf.carCtrlType == CARCTRLTYPE.SLIDE ? "slider" : "buttons");
+                label.text = Settings();
                 return;
             }
             int i = menu.currentCar;

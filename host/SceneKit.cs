@@ -70,6 +70,13 @@ namespace Host
             return c;
         }
 
+        /// <summary>The options' toggles as the menu's and the city's options read-outs print them.</summary>
+        public static string Settings()
+        {
+            return "music " + (GlobalInf.ismusic ? "on" : "off") + ", sound " + (GlobalInf.issfx ? "on" : "off")
+                + ", control " + (GlobalInf.carCtrlType == CARCTRLTYPE.SLIDE ? "slider" : "buttons");
+        }
+
         public static UILabel Label(Transform parent, string name, string text)
         {
             UILabel l = Obj(name, parent).AddComponent<UILabel>();
