@@ -289,7 +289,8 @@ public class AIController : MonoBehaviour
 			if(ragDollObj == null)
 			{
 				ragDollObj = RagDollPool.instance.GetNpcRagdoll(ragdollindex); 
-				ragDollObj.transform.localScale = new Vector3(1,1,1);
+				if(ragDollObj != null)
+					ragDollObj.transform.localScale = new Vector3(1,1,1);
 			}
 			if(ragDollObj != null)
 			{

@@ -50,7 +50,7 @@ public class AchievementController : MonoBehaviour {
 		initbtn();
 	}
 	void OnDestroy(){
-		if(instance!=null){
+		if(instance==this){
 			instance=null;
 		}
 	}

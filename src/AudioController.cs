@@ -310,9 +310,9 @@ public class AudioController : MonoInstance<AudioController>
                 flag = true;
                 break;
             case AudioType.CAR_ENGINE:
-                // The engine is removed from the loop list only while it is audible; if it was
-                // registered with music off, it stays in the list.
-                if (CarEngine.isPlaying)
+                // The engine is removed from the loop list while it is audible, and also when it
+                // was registered with music off or is paused.
+                if (CarEngine.isPlaying || currentLoopAudioList_Music.Contains(CarEngine))
                 {
                     CarEngine.Stop();
                     tmp = CarEngine;
@@ -332,6 +332,8 @@ public class AudioController : MonoInstance<AudioController>
         if (tmp != null)
         {
             removeFromLoopList(tmp, flag);
+            // A stopped source is no longer resumed by resumeSounds.
+            isAudioPlayingList[System.Array.IndexOf(willPauseAudioList, tmp)] = false;
         }
     }
 
@@ -340,12 +342,14 @@ public class AudioController : MonoInstance<AudioController>
     /// </summary>
     public void stopAll()
     {
-        // Only the city track is stopped. Other sources keep playing, but once the lists are
-        // cleared, turnOff/turnOn no longer reach them.
+        // The looping sources are stopped before the lists are cleared, since turnOff/turnOn no
+        // longer reach them after that.
         if (CityBg != null)
         {
             CityBg.Stop();
         }
+        turnOffMusic();
+        turnOffSound();
         currentLoopAudioList_Music.Clear();
         currentLoopAudioList_Sound.Clear();
     }
@@ -439,10 +443,10 @@ public class AudioController : MonoInstance<AudioController>
     /// </summary>
     public void resumeSounds()
     {
-        if (!GlobalInf.issfx)  //如果没有音效
+        if (!GlobalInf.ismusic)  //如果没有背景音乐
         {
-            // With sound effects off, interrupted non-looping tracks are stopped instead of
-            // resumed, and looping ones stay paused.
+            // The paused sources are all music: with music off, interrupted non-looping tracks
+            // are stopped instead of resumed, and looping ones stay paused.
             for (int i = 0; i < WILL_PAUSE_AUDIO_COUNT; i++)
             {
                 if (isAudioPlayingList[i] && !willPauseAudioList[i].loop)

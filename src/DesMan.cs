@@ -20,6 +20,7 @@ public class DesMan : MonoBehaviour {
 		// Undoes OnDie turning collider and gravity off, for when this object is enabled again.
 		transform.collider.enabled=true;
 		m_rigidbody.useGravity=true;
+		isDie=false;
 	}
 	void Awake()
 	{
@@ -65,6 +66,7 @@ public class DesMan : MonoBehaviour {
 		islater=false;
 		if(ragDollObj!=null){
 			RagDollPool.instance.RecycleGuestRadoll(ragDollObj);
+			ragDollObj=null;
 		}
 		gameObject.SetActiveRecursively(false);
 		transform.localPosition=Vector3.zero;
@@ -72,7 +74,7 @@ public class DesMan : MonoBehaviour {
 	void OnCollisionEnter(Collision other)
 	{
 		// Abs makes a car reversing into the pedestrian count too.
-		if(other.gameObject.layer==LayerMask.NameToLayer("PlayerCar") && Mathf.Abs(PlayerCarController.instance.currentSpeed)>5)
+		if(!isDie && other.gameObject.layer==LayerMask.NameToLayer("PlayerCar") && Mathf.Abs(PlayerCarController.instance.currentSpeed)>5)
 		{
 			isDie=true;
 			OnDie();
@@ -124,10 +126,12 @@ public class DesMan : MonoBehaviour {
         }
 
         Invoke("destroytheguest", 2f);
-		// A hit after the delivery only adds to the crash count. A hit before it ends the round.
+		// A hit after the delivery only adds to the crash count, and the walk stops. A hit before
+		// it ends the round.
 		if(islater==true)
 		{
 			GameController.instance.curMode.CrashPersonNum+=1;
+			islater=false;
 		}else{
 			GameController.instance.curMode.timestop=true;
 			// Keeps a second hit from scheduling gameover again.
@@ -145,6 +149,7 @@ public class DesMan : MonoBehaviour {
 		if(ragDollObj!=null && GlobalInf.CurrentQuality >= Quality.Low)
 		{
 			RagDollPool.instance.RecycleGuestRadoll(ragDollObj);
+			ragDollObj=null;
 		}
 		
 		gameObject.SetActiveRecursively(false);

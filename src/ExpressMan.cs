@@ -71,6 +71,8 @@ public class ExpressMan : MonoBehaviour
 				SetChildPos (boot, ragDollObj.transform);
 				boot.gameObject.SetActiveRecursively (false);
 				ragDollObj.SetActiveRecursively (true);
+			} else {
+				anima.Play ("die", PlayMode.StopAll);
 			}
 		} else {
 			anima.Play ("die", PlayMode.StopAll);

@@ -45,8 +45,9 @@ public class ExpressModeController : GameModeController {
 		mode = GAMEMODE.EXPRESS;
 		TaskPoint=new List<RoadPointNew>();
 	}
-	void Destroy(){
-		instance = this;
+	void OnDestroy(){
+		if(instance == this)
+			instance = null;
 	} 
 
 	public override void MyUpdate ()
@@ -120,6 +121,7 @@ public class ExpressModeController : GameModeController {
 		MinimapExpressStartObj.gameObject.SetActiveRecursively(false);
 		istaskstart=false;
 		ShortestRouteDis=0;
+		TaskPoint.Clear();
 		SetExpressStart((exptaskleveldata[currenttasklevel].distance[0]+exptaskleveldata[currenttasklevel].distance[1])*0.5f);		
 	}
 
@@ -289,8 +291,8 @@ public class ExpressModeController : GameModeController {
 	}
 
 	/// <summary>
-	/// Orders TaskPoint[1..] greedily by nearest next stop and adds up the route length; the pickup
-	/// at index 0 stays put.
+	/// Orders TaskPoint[1..] greedily by nearest next stop, starting from the pickup at index 0,
+	/// which stays put, and adds up the route length.
 	/// </summary>
 	public void calshortdis()
 	{
@@ -301,7 +303,7 @@ public class ExpressModeController : GameModeController {
 		{
 			if(TaskPoint.Count>2)
 			{
-				for(int i=1;i<TaskPoint.Count-1;i++)
+				for(int i=0;i<TaskPoint.Count-1;i++)
 				{
 					targetindex=i+1;
 					mindis=Findwayedit.instance.GetDistance(TaskPoint[i],TaskPoint[i+1]);
@@ -330,7 +332,7 @@ public class ExpressModeController : GameModeController {
 			// On the lowest quality the sum of the destinations' chosen distances is used, and
 			// points are sorted by straight-line distance.
 			ShortestRouteDis+=fromDesDis;
-			for(int i=1;i<TaskPoint.Count-1;i++)
+			for(int i=0;i<TaskPoint.Count-1;i++)
 			{
 				targetindex=i+1;
 				mindis=Vector3.Distance(TaskPoint[i].position,TaskPoint[i+1].position);

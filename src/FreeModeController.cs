@@ -20,8 +20,9 @@ public class FreeModeController : GameModeController {
 		mode = GAMEMODE.FREE;
 	}
 	
-	void Destroy(){
-		instance = this;
+	void OnDestroy(){
+		if(instance == this)
+			instance = null;
 	} 
 	
 	public override void MyUpdate ()

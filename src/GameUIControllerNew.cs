@@ -202,7 +202,7 @@ public class GameUIControllerNew : MonoBehaviour {
     }
     void OnDestroy()
     {
-        if (instance != null)
+        if (instance == this)
         {
             instance = null;
         }
@@ -559,6 +559,8 @@ public class GameUIControllerNew : MonoBehaviour {
         if (GameController.gamemode == GAMEMODE.TAXI)
         {
             PauseUI.localPosition = disappearPos;
+            // Time runs again, so the result screen's scheduled ad can fire.
+            Time.timeScale = 1;
             instance.gameover_taxi(3);
         }
         else if (GameController.gamemode == GAMEMODE.FREE)

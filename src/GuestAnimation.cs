@@ -78,7 +78,7 @@ public class GuestAnimation : MonoBehaviour
 	
 	void OnCollisionEnter (Collision other)
 	{
-		if (other.gameObject.layer == LayerMask.NameToLayer ("PlayerCar") && Mathf.Abs (PlayerCarController.instance.currentSpeed) >= 5f) {
+		if (!isDie && other.gameObject.layer == LayerMask.NameToLayer ("PlayerCar") && Mathf.Abs (PlayerCarController.instance.currentSpeed) >= 5f) {
 			isDie = true;
 			OnDie ();
 		}
@@ -109,10 +109,13 @@ public class GuestAnimation : MonoBehaviour
 			MonoInstance<AudioController>.instance.play (AudioType.CRASH_BOY);
 		}
 		GameController.instance.curMode.CrashPersonNum ++;
+		// A guest hit while walking off the car stops walking.
+		isoffcar = false;
 		if (GlobalInf.CurrentQuality > 0) {
 			this.collider.enabled = false;
 			m_rigidbody.useGravity = false;
-			// Reuses a ragdoll that is already assigned instead of taking another from the pool.
+			// Reuses a ragdoll that is already assigned instead of taking another from the pool;
+			// destroytheguest clears it when it goes back to the pool.
 			if (ragDollObj == null) {
 				ragDollObj = RagDollPool.instance.GetGuestRagdoll (ragdollnum);
 			}
@@ -139,8 +142,10 @@ public class GuestAnimation : MonoBehaviour
 	public void destroytheguest ()
 	{
 		isoffcar = false;
-		if (ragDollObj != null) {
+		// As in OnDie: below quality 1 there is no ragdoll pool.
+		if (ragDollObj != null && GlobalInf.CurrentQuality > 0) {
 			RagDollPool.instance.RecycleGuestRadoll (ragDollObj);
+			ragDollObj = null;
 		}
 		
 		this.gameObject.SetActiveRecursively (false);

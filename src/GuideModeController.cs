@@ -31,7 +31,8 @@ public class GuideModeController : GameModeController {
 	}
 	void OnDestroy()
 	{
-		instance = null;
+		if(instance == this)
+			instance = null;
 
 	}
 	

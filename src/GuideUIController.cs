@@ -55,7 +55,7 @@ public class GuideUIController : MonoBehaviour
 	}
 	void OnDestroy()
 	{
-		if(instance !=null)
+		if(instance == this)
 			instance = null;
 
 	}
@@ -294,9 +294,8 @@ public class GuideUIController : MonoBehaviour
         // Refuses to start while either tutorial is running, since both share CurStep.
         if (isfirst || QuestSecond)
             return;
-        // The guard checks stepnum, not queststepnum, so the quest arrays must be non-empty
-        // whenever the first-run list is.
-        if (stepnum.Count > 0)
+        // An empty quest step list skips the quest tutorial.
+        if (queststepnum.Count > 0)
         {
             QuestSecond = true;
             NGUITools.SetActive(guideBG, true);
@@ -310,11 +309,11 @@ public class GuideUIController : MonoBehaviour
                 NGUITools.SetActive(questhighlightBtns[queststepnum[CurStep]].gameObject, false);
                 NGUITools.SetActive(questhighlightBtns[queststepnum[CurStep]].gameObject, true);
             }
-            // Unlike the later steps, the first quest step keeps the panel's current rotation.
             if (questshowfinger[CurStep])
             {
                 hintUIpanel.transform.parent = questhighlightBtns[queststepnum[CurStep]].transform;
                 hintUIpanel.transform.localPosition = Vector3.zero;
+                hintUIpanel.transform.rotation = Quaternion.Euler(hintrotate[questfingerRot[CurStep]]);
             }
             else
             {

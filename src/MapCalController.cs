@@ -11,7 +11,8 @@ public class MapCalController : MonoBehaviour {
 	}
 	void OnDestroy()
 	{
-		instance = null;
+		if(instance == this)
+			instance = null;
 
 	}
 
@@ -34,8 +35,8 @@ public class MapCalController : MonoBehaviour {
         lastpoint = pointstart;
         print(nextpoint.roadInfo);
 
-        // The loop only ends once distance builds up; if no link qualifies, outpoint stays the
-        // same and the loop never exits.
+        // The loop ends once distance builds up. Where no link qualifies, the walk stays one round
+        // at the point, and may then turn back; where still none does, it stops there.
         while (fromdis > curfromdis)
         {
             // A point with two links is a plain road segment: take whichever neighbour is not the
@@ -53,6 +54,7 @@ public class MapCalController : MonoBehaviour {
             }
             else
             {
+                outpoint = nextpoint;
                 for (int i = 0; i < nextpoint.linkPoint.Length; i++)
                 {
                     // At junctions, links with a zero roadDistance are skipped.
@@ -61,6 +63,10 @@ public class MapCalController : MonoBehaviour {
                         outpoint = nextpoint.linkPoint[i].road.roadPointList[nextpoint.linkPoint[i].pointIndex];
                         break;
                     }
+                }
+                if (outpoint == nextpoint && lastpoint == nextpoint)
+                {
+                    break;
                 }
             }
 

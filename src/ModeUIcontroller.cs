@@ -177,7 +177,7 @@ public class ModeUIcontroller : MonoBehaviour
     }
     private void OnDestroy()
     {
-        if (instance != null)
+        if (instance == this)
         {
             instance = null;
         }
@@ -449,7 +449,7 @@ public class ModeUIcontroller : MonoBehaviour
                 taskstarttime = taskrefreshtime;
                 // Saved as a TickCount string so that ReadTime can measure time away.
                 StartCompleteTime = Environment.TickCount.ToString();
-                TaskSort(false, false);
+                TaskSort(true, false);
                 SaveDayTask();
                 ShowDailyTask();
             }

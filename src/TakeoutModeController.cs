@@ -53,7 +53,8 @@ public class TakeoutModeController : GameModeController {
 	}
 	void OnDestroy()
 	{
-		instance=null;	
+		if(instance==this)
+			instance=null;	
 	}
 	
 	public override void MyUpdate()
@@ -126,8 +127,7 @@ public class TakeoutModeController : GameModeController {
 		
 		for(int i=0;i<DestinationObj.Count;i++)
 		{
-			// Retry moves the parents of the destination triggers, but Exit resets the triggers
-			// themselves.
+			// Retry and Exit move the parents of the destination triggers.
 			DestinationObj[i].transform.parent.localPosition= new Vector3(0,0,0);
 			MinimapDesObj[i].transform.localPosition=new Vector3(0,0,0);
 		}
@@ -136,6 +136,7 @@ public class TakeoutModeController : GameModeController {
 		MinimapTakeoutStartObj.gameObject.SetActiveRecursively(false);
 		istaskstart=false;
 		ShortestRouteDis=0;
+		TaskPoint.Clear();
 		SetTakeoutStart((takeouttaskleveldata[currenttasklevel].distance[0]+takeouttaskleveldata[currenttasklevel].distance[1])*0.5f);		
 	}
 
@@ -144,7 +145,7 @@ public class TakeoutModeController : GameModeController {
 		minimap.ClearThePath();
 		for(int i=0;i<DestinationObj.Count;i++)
 		{
-			DestinationObj[i].transform.localPosition= new Vector3(0,0,0);
+			DestinationObj[i].transform.parent.localPosition= new Vector3(0,0,0);
 			MinimapDesObj[i].transform.localPosition= new Vector3(0,0,0);
 			MinimapDesObj[i].gameObject.SetActiveRecursively(false);
 		}
@@ -337,9 +338,9 @@ public class TakeoutModeController : GameModeController {
 		{
 			if(TaskPoint.Count>2)
 			{
-				// Greedy nearest-neighbour ordering starting from TaskPoint[1], the first
-				// drop-off; index 0, the pickup, is kept in place.
-				for(int i=1;i<TaskPoint.Count-1;i++)
+				// Greedy nearest-neighbour ordering starting from TaskPoint[0], the pickup, which
+				// is kept in place.
+				for(int i=0;i<TaskPoint.Count-1;i++)
 				{
 					mindisindex=i+1;
 					mindis=Findwayedit.instance.GetDistance(TaskPoint[i],TaskPoint[i+1]);
@@ -376,7 +377,7 @@ public class TakeoutModeController : GameModeController {
 			// in for route length; the reorder below uses straight-line distance only.
 			ShortestRouteDis+=fromDesDis;
 			
-			for(int i=1;i<TaskPoint.Count-1;i++)
+			for(int i=0;i<TaskPoint.Count-1;i++)
 			{
 				mindisindex=i+1;
 				mindis=Vector3.Distance(TaskPoint[i].position,TaskPoint[i+1].position);

@@ -61,9 +61,10 @@ public class TaxiModeController:GameModeController
 		mode=GAMEMODE.TAXI;
 	}
 	
-	void  Destroy()
+	void  OnDestroy()
 	{
-		instance=this;
+		if(instance==this)
+			instance=null;
 	}
 
     public override void MyUpdate()
@@ -593,6 +594,7 @@ public class TaxiModeController:GameModeController
 
         isaccept = false;
         isgiveup = false;
+        isonce = false;
 
         TimeofTaskProduce = 0;
 

@@ -29,6 +29,7 @@ public class TestStringToInt : MonoBehaviour
                 print(temp);
                 int value = int.Parse(temp);
                 print(string.Empty+value);
+                rootObj.transform.GetChild(i).name = string.Empty + value;
             }
         }
 	}

@@ -25,7 +25,7 @@ public class UIinitController : MonoBehaviour
 
     void OnDestroy()
     {
-        if (instance != null)
+        if (instance == this)
             instance = null;
     }
 

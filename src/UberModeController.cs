@@ -39,9 +39,10 @@ public class UberModeController : GameModeController
         }
         mode = GAMEMODE.UBER;
     }
-    void Destroy()
+    void OnDestroy()
     {
-        instance = this;
+        if (instance == this)
+            instance = null;
     }
     void Start()
     {
@@ -235,8 +236,7 @@ public class UberModeController : GameModeController
             shortesttime = 0;
             if (isoncar == false)
             {
-                if (TimeofLimit > 5f)
-                    FirstUIcontroller.instance.taskhintappear(hintcontent[0]);
+                FirstUIcontroller.instance.taskhintappear(hintcontent[0]);
                 guestanima.transform.gameObject.SetActiveRecursively(false);
                 PlayerCarState.instance.CurrentState = PLAYERCARSTATE.FREE;
                 minimap.ClearThePath();
@@ -254,6 +254,7 @@ public class UberModeController : GameModeController
         // The player has 5 seconds to accept or decline before the offer lapses back to FREE.
         timeoftaskwait = 5f;
         ShortestRouteDis = 0;
+        shortesttime = 0;
         // The search distance is the midpoint of the level's pickup range. For example, 200 and
         // 400 give 300. midblack uses distance[2] and [3] for the destination.
         tempdis = (ubertaskleveldata[currenttasklevel].distance[0] + ubertaskleveldata[currenttasklevel].distance[1]) * 0.5f;

@@ -200,6 +200,12 @@ public class minimapCamera : MonoBehaviour {
 
 		else if(Input.touchCount > 1)
 		{
+			// A new pinch starts from the fingers' first positions.
+			if(Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
+			{
+				old1 = Input.GetTouch(0).position;
+				old2 = Input.GetTouch(1).position;
+			}
 			if(Input.GetTouch(0).phase == TouchPhase.Moved)
 			{
 
@@ -280,8 +286,8 @@ public class minimapCamera : MonoBehaviour {
 												
 											}
 											
-											// Stored only when both fingers move, so the first
-											// pinch frame compares against older positions.
+											// Stored when both fingers move; a new pinch stores
+											// its first positions above.
 											old1 = curpos;
 											old2 = curpos1;
 				}

@@ -106,7 +106,8 @@ public class prefsgamecon : MonoBehaviour {
 	}
 	void OnDestroy()
 	{
-		instance = null;
+		if(instance == this)
+			instance = null;
 	}
 	public void Read()
 	{

@@ -163,13 +163,17 @@ public class ModeTests : IDisposable
         Assert.Equal(2, Pref("finishtasknum"));
         Assert.Equal(1, Pref("dailytaskubernum"));
 
-        // Quickly on a new run: excellent, for no crashes; too slowly: time out; into the guest: killed.
+        // Quickly on a new run, after a declined offer whose time does not count: excellent, for no
+        // crashes; too slowly: time out; into the guest: killed.
         Played("taskislock2", 0);
         Start("three");
+        Until("choicetext: distance:");
+        Do("tap GiveUpTaskBtn", "wait 0.5");
         Until("choicetext: distance:");
         Do("tap AcceptTaskBtn", "wait 0.5");
         StopAt(Shown(UberModeController.instance.startpoints));
         Do("wait 1.2");
+        Do("wait " + (int)(UberModeController.instance.TimeofLimit * 0.4f));
         StopAt(UberModeController.instance.EndPoint);
         Do("wait 1.2");
         Assert.Contains("ResultName: EXCELLENT", Game.Show());
@@ -429,23 +433,27 @@ public class ModeTests : IDisposable
     [Fact]
     public void DeliveryTimeIsTheRouteAtTheGoodSpeedAndStopsGoNearestFirst()
     {
-        Played("taskindex0", 4, "tasklevel0", 4);
-        Start("one");
-        TakeoutModeController meal = TakeoutModeController.instance;
-        StopAt(meal.takeoutman);
-        int left = meal.TimeofLimit;
-        Do("wait 1.2");
-        Assert.Equal(5, meal.TaskPoint.Count);
-        Findwayedit route = Findwayedit.instance;
-        float sum = 0;
-        for (int i = 1; i < 5; i++)
+        // Meal level 5 (four stops, 32 km/h), and level 2 (two stops, 23 km/h), whose first stop made is not the nearest.
+        foreach (int[] level in new[] { new[] { 4, 5, 32 }, new[] { 1, 3, 23 } })
         {
-            sum += route.GetDistance(meal.TaskPoint[i - 1], meal.TaskPoint[i]);
-            for (int j = i + 1; j < 5 && i > 1; j++)
-                Assert.True(route.GetDistance(meal.TaskPoint[i - 1], meal.TaskPoint[i]) <= route.GetDistance(meal.TaskPoint[i - 1], meal.TaskPoint[j]));
+            Played("taskindex0", level[0], "tasklevel0", level[0]);
+            Start("one");
+            TakeoutModeController meal = TakeoutModeController.instance;
+            StopAt(meal.takeoutman);
+            int left = meal.TimeofLimit;
+            Do("wait 1.2");
+            Assert.Equal(level[1], meal.TaskPoint.Count);
+            Findwayedit route = Findwayedit.instance;
+            float sum = 0;
+            for (int i = 1; i < level[1]; i++)
+            {
+                sum += route.GetDistance(meal.TaskPoint[i - 1], meal.TaskPoint[i]);
+                for (int j = i + 1; j < level[1]; j++)
+                    Assert.True(route.GetDistance(meal.TaskPoint[i - 1], meal.TaskPoint[i]) <= route.GetDistance(meal.TaskPoint[i - 1], meal.TaskPoint[j]));
+            }
+            Assert.Equal(sum, meal.ShortestRouteDis, 2);
+            Assert.Equal(left + (int)(sum * 3.6f / level[2]), meal.TimeofLimit);
         }
-        Assert.Equal(sum, meal.ShortestRouteDis, 2);
-        Assert.Equal(left + (int)(sum * 3.6f / 32f), meal.TimeofLimit);     // meal level 5: 32 km/h
     }
 
     [Fact]

@@ -448,5 +448,40 @@ public class PeopleTests : System.IDisposable
         Assert.True(ai.anima.gameObject.activeSelf);
         Game.Do("wait 3.2");
         Assert.Contains(ai, Pool.disableAIList);
+
+        // Above it, a pedestrian whose ragdoll the pool does not hold plays the clip too.
+        City();
+        car = Car(Far);
+        ai = Idle(Ring(), new Vector3(0, 0, -5));
+        ai.ragdollindex = RagDollPool.instance.npcRagdollList.Count;
+        Hit(car, ai.transform, 35);
+        Assert.True(Dead(ai));
+        Assert.True(ai.anima.IsPlaying("die"));
+    }
+
+    /// <summary>At the lowest quality the dead keep their colliders: a second touch is no second death; a recipient hit
+    /// after its delivery stops walking, and brought out again it can be hit again.</summary>
+    [Fact]
+    public void ADeadGuestOrRecipientDiesOnce()
+    {
+        City(Quality.Worst, GAMEMODE.EXPRESS);
+        PlayerCarController car = Car(Far);
+        GuestAnimation guest = Guest<GuestAnimation>(Far + new Vector3(10, 0, 0));
+        DesMan recipient = Guest<DesMan>(Far + new Vector3(20, 0, 0), 5);
+        GuestAnimation.iscalltaxi = false;
+        Game.Do("wait 0.1");
+        Hit(car, guest.transform, 6, 0.2f);
+        Hit(car, guest.transform, 6, 0.2f);
+        Assert.Equal(1, Mode.CrashPersonNum);
+        recipient.getexpresslater();
+        Hit(car, recipient.transform, 6, 0.2f);
+        Hit(car, recipient.transform, 6, 0.2f);
+        Assert.Equal(2, Mode.CrashPersonNum);
+        Assert.True(recipient.anima.IsPlaying("die"));
+        recipient.gameObject.SetActive(false);
+        recipient.gameObject.SetActive(true);
+        Hit(car, recipient.transform, 6, 0.2f);
+        Assert.True(recipient.isDie);
+        Assert.Equal(PLAYERCARSTATE.GAMEOVER, PlayerCarState.instance.CurrentState);
     }
 }

@@ -373,5 +373,15 @@ public class RoadTests
         List<PosInfo> spots = cal.GetGuestPos();
         Assert.Equal(2, spots.Count);
         Assert.Equal(13f, Vector3.Distance(spots[0].pos, (end.roadInfo.roadPointList[2].position + end.roadInfo.roadPointList[3].position) * 0.5f), 3);
+        // A dead end whose only link is one that walks skip (roadDistance 0): the walk stops there.
+        RoadInfoNew spur = new GameObject("spur").AddComponent<RoadInfoNew>();
+        spur.roadPointList = new RoadPointNew[2];
+        for (int i = 0; i < 2; i++)
+            spur.roadPointList[i] = new RoadPointNew { position = new Vector3(0, 0, 10 * i), roadInfo = spur, roadDistance = new float[] { 10 - 10 * i },
+                linkPoint = new[] { new LinkPointInfo { road = spur, pointIndex = 1 - i } } };
+        System.Threading.Tasks.Task<RoadPointNew> walk = System.Threading.Tasks.Task.Run(() => cal.GetAroundPointSmallPhone(spur.roadPointList[0], 100));
+        Assert.True(walk.Wait(5000));
+        Assert.Same(spur.roadPointList[1], walk.Result);
+        Assert.Equal(10f, cal.GetDistanceSmallPhone(), 3);
     }
 }

@@ -23,6 +23,7 @@ static class TestKit
                  typeof(VirtualminiMapController), typeof(Findwayedit), typeof(MonoInstance<AudioController>) })
             t.GetField("instance").SetValue(null, null);
         Time.timeScale = 1;
+        GlobalInf.hasInit = false;
         GlobalInf.carCtrlType = CARCTRLTYPE.BUTTON;
         Loading.loadlevel = 1;
         ModeUIcontroller.showUI = 0;
