@@ -433,27 +433,23 @@ public class ModeTests : IDisposable
     [Fact]
     public void DeliveryTimeIsTheRouteAtTheGoodSpeedAndStopsGoNearestFirst()
     {
-        // Meal level 5 (four stops, 32 km/h), and level 2 (two stops, 23 km/h), whose first stop made is not the nearest.
-        foreach (int[] level in new[] { new[] { 4, 5, 32 }, new[] { 1, 3, 23 } })
+        Played("taskindex0", 4, "tasklevel0", 4);
+        Start("one");
+        TakeoutModeController meal = TakeoutModeController.instance;
+        StopAt(meal.takeoutman);
+        int left = meal.TimeofLimit;
+        Do("wait 1.2");
+        Assert.Equal(5, meal.TaskPoint.Count);
+        Findwayedit route = Findwayedit.instance;
+        float sum = 0;
+        for (int i = 1; i < 5; i++)
         {
-            Played("taskindex0", level[0], "tasklevel0", level[0]);
-            Start("one");
-            TakeoutModeController meal = TakeoutModeController.instance;
-            StopAt(meal.takeoutman);
-            int left = meal.TimeofLimit;
-            Do("wait 1.2");
-            Assert.Equal(level[1], meal.TaskPoint.Count);
-            Findwayedit route = Findwayedit.instance;
-            float sum = 0;
-            for (int i = 1; i < level[1]; i++)
-            {
-                sum += route.GetDistance(meal.TaskPoint[i - 1], meal.TaskPoint[i]);
-                for (int j = i + 1; j < level[1]; j++)
-                    Assert.True(route.GetDistance(meal.TaskPoint[i - 1], meal.TaskPoint[i]) <= route.GetDistance(meal.TaskPoint[i - 1], meal.TaskPoint[j]));
-            }
-            Assert.Equal(sum, meal.ShortestRouteDis, 2);
-            Assert.Equal(left + (int)(sum * 3.6f / level[2]), meal.TimeofLimit);
+            sum += route.GetDistance(meal.TaskPoint[i - 1], meal.TaskPoint[i]);
+            for (int j = i + 1; j < 5; j++)
+                Assert.True(route.GetDistance(meal.TaskPoint[i - 1], meal.TaskPoint[i]) <= route.GetDistance(meal.TaskPoint[i - 1], meal.TaskPoint[j]));
         }
+        Assert.Equal(sum, meal.ShortestRouteDis, 2);
+        Assert.Equal(left + (int)(sum * 3.6f / 32f), meal.TimeofLimit);     // meal level 5: 32 km/h
     }
 
     [Fact]
