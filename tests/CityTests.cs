@@ -1,4 +1,4 @@
-// Issue 4: the player's car and the city scene. The jobs, run through the scenes the host builds and
+// The player's car and the city scene. The jobs, run through the scenes the host builds and
 // its typed commands (loading in, driving with buttons and with the slider, cameras, free roam,
 // focus loss); then the car's rules (speed cap, steering by speed, braking and reverse, the
 // isbrake hold, the distance count, hits on other cars, smoke and skid marks).

@@ -1,4 +1,4 @@
-// Issue 9: scene helpers, debug overlays and editor tools, through the scenes the host builds.
+// Scene helpers, debug overlays and editor tools, through the scenes the host builds.
 // ExtrasTests: the menu's extras, and the rules of the two unused containers. ExtrasCityTests:
 // the city's extras; they need the city that host/CityScene.cs builds (LookatPlayer reads
 // CarCamera.instance in Start, ObjIsrendering needs a camera, ReadTaskData fills the modes).

@@ -1,5 +1,5 @@
-// Issue 3: the menu's jobs, run through the scenes the host builds and its typed commands; then
-// the rules they rest on. Issue 8: the float stat bars and the energy clock saved across a restart.
+// The menu's jobs, run through the scenes the host builds and its typed commands; then
+// the rules they rest on; the float stat bars and the energy clock saved across a restart.
 using System.Reflection;
 using Host;
 using UnityEngine;
@@ -61,7 +61,7 @@ public class MenuTests
         Assert.True(Active("GaregeBtn"));
     }
 
-    /// <summary>Issue 8: the bars divide as floats, so a mid-range stat fills part of its bar.</summary>
+    /// <summary>The bars divide as floats, so a mid-range stat fills part of its bar.</summary>
     [Fact]
     public void StatBarsShowMidRangeStatsPartly()
     {
@@ -144,7 +144,7 @@ public class MenuTests
         Assert.Equal(180, M.carinfo[0].acc);
     }
 
-    /// <summary>Issue 12: a window that showed MAX still offers the next car's upgrade.</summary>
+    /// <summary>A window that showed MAX still offers the next car's upgrade.</summary>
     [Fact]
     public void UpgradeIsOfferedOnTheNextCarAfterMax()
     {
@@ -156,7 +156,7 @@ public class MenuTests
         Assert.Contains("speed 70 lv1", Game.Show());
     }
 
-    /// <summary>Issue 12: a locked car's stat buttons are not drawn and take no touch.</summary>
+    /// <summary>A locked car's stat buttons are not drawn and take no touch.</summary>
     [Fact]
     public void LockedCarTakesNoUpgrade()
     {
@@ -333,7 +333,7 @@ public class MenuTests
         Assert.Equal(13, Pref("energy"));
     }
 
-    /// <summary>Issue 8: the saved clock start is now - (300 - left), so a restart grants nothing.</summary>
+    /// <summary>The saved clock start is now - (300 - left), so a restart grants nothing.</summary>
     [Fact]
     public void RestartBelowFullEnergyGrantsNoFreePoint()
     {

@@ -1,4 +1,4 @@
-// Issue 7: the task modes, each started from the menu as a player starts it and run through the
+// The task modes, each started from the menu as a player starts it and run through the
 // host's scenes and commands (taxi, online ride, parcel and meal delivery, the guided first play,
 // the results saved and shown back in the menu, quitting); then the rules they rest on (the time
 // allowance, the grading, rewards by result and crashes, level up). Tests stand the car still

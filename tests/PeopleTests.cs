@@ -1,4 +1,4 @@
-// Issue 6: pedestrians walk, idle, die when hit; the pools and ragdolls; the hit limit. The city
+// Pedestrians walk, idle, die when hit; the pools and ragdolls; the hit limit. The city
 // is reached as the menu reaches it; the tests bring pedestrians out through GetNPC on a small ring
 // road far from the city, and hit them with the city's car, its own driving off and its speed set.
 using System.Reflection;

@@ -1,4 +1,4 @@
-// Issue 5: the city's roads, route finding and the minimap, run in scene 2 as the host builds it;
+// The city's roads, route finding and the minimap, run in scene 2 as the host builds it;
 // then the rules: shortest route and distance, the locator, MapCalController's walk.
 using System.Collections.Generic;
 using Host;
@@ -94,7 +94,7 @@ public class RoadTests
         Assert.Equal(car.eulerAngles.y, Map.miniMapObj.transform.localEulerAngles.y, 0);
     }
 
-    /// <summary>Issue 13, by typed commands in free roam: the big map's screen stands in for the HUD, takes a tap and goes back.</summary>
+    /// <summary>By typed commands in free roam: the big map's screen stands in for the HUD, takes a tap and goes back.</summary>
     [Fact]
     public void BigMapScreenTakesATapInPlaceOfTheHudByCommands()
     {
