@@ -51,13 +51,13 @@ public class AIController : MonoBehaviour
 	public float appearCount;
 	void LateUpdate()
 	{
-		// CheckState runs only on every fourth LateUpdate (ttt counts 1 to 4, then resets), while
+		// CheckState runs only on every fourth LateUpdate (checkStateCount counts 1 to 4, then resets), while
 		// the current state still updates every frame.
-		ttt ++;
-		if(ttt > 3)
+		checkStateCount ++;
+		if(checkStateCount > 3)
 		{		
 			CheckState();
-			ttt = 0;
+			checkStateCount = 0;
 		}
 		curState.MyUpdate();
 		countIntervalTime += Time.deltaTime ;
@@ -113,7 +113,7 @@ public class AIController : MonoBehaviour
 			epos = moveTarget; 
 			epos.y = 0.7f;
 			dir = (epos - spos).normalized;
-			if (isHaveRays && GlobalInf.CurrentQuality>0)
+			if (isHaveRays && GlobalInf.CurrentQuality>Quality.Worst)
 			{       
 				if (Physics.Raycast(spos,dir ,out hit ,100 ,layer))
 				{
@@ -282,7 +282,7 @@ public class AIController : MonoBehaviour
 		}
         ChangeState(AISTATE.DIE);
 		// At quality 0 there is no ragdoll, only the "die" clip, and AI casts no rays.
-		if(0 < GlobalInf.CurrentQuality)
+		if(Quality.Worst < GlobalInf.CurrentQuality)
 		{
 			collider.enabled = false;
 			rigidbody.useGravity = false; 
@@ -376,7 +376,7 @@ public class AIController : MonoBehaviour
 			cartouch = false;
 		}
 	}
-	private int ttt;
+	private int checkStateCount;
 }
 [System.Serializable]
 public class DieState : STATEInstance

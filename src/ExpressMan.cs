@@ -58,7 +58,7 @@ public class ExpressMan : MonoBehaviour
 		} else {
 			MonoInstance<AudioController>.instance.play (AudioType.CRASH_BOY);
 		}
-		if (GlobalInf.CurrentQuality > 0) {
+		if (GlobalInf.CurrentQuality > Quality.Worst) {
 			ragDollObj = RagDollPool.instance.GetkeypersonRagdoll (iskuaidi);
 			if (ragDollObj != null) {
 				this.collider.enabled = false;
@@ -103,7 +103,7 @@ public class ExpressMan : MonoBehaviour
 	
 	public void destroytheguest ()
 	{
-		if (ragDollObj != null && GlobalInf.CurrentQuality > 0) {
+		if (ragDollObj != null && GlobalInf.CurrentQuality > Quality.Worst) {
 			RagDollPool.instance.RecycleKeypersonRagdoll (iskuaidi);
 		}
 		this.gameObject.SetActiveRecursively (false);

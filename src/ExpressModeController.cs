@@ -208,7 +208,7 @@ public class ExpressModeController : GameModeController {
 		RoadPointNew fromPoint = CitySenceController.instance.virtualMapController.playerLocation.point1.roadInfo.roadPointList[0];
 		// Higher quality settings use road pathfinding distances; the lowest uses
 		// MapCalController's cheaper version and draws no route line.
-		if((int)GlobalInf.CurrentQuality>0)
+		if(GlobalInf.CurrentQuality>Quality.Worst)
 		{
 			FindPoint = Findwayedit.instance.GetAroundPoint(fromPoint,distanceFrom);//在给定距离上选取一个点
 			disfromcar = Findwayedit.instance.GetDistance(fromPoint,FindPoint); 
@@ -299,7 +299,7 @@ public class ExpressModeController : GameModeController {
 		ShortestRouteDis=0;
 		int targetindex;
 		float mindis;
-		if((int)GlobalInf.CurrentQuality>0)
+		if(GlobalInf.CurrentQuality>Quality.Worst)
 		{
 			if(TaskPoint.Count>2)
 			{
@@ -412,7 +412,7 @@ public class ExpressModeController : GameModeController {
 			float closedis=0;
 			float tempdis=0;
 
-			if((int)GlobalInf.CurrentQuality>0)
+			if(GlobalInf.CurrentQuality>Quality.Worst)
 			{
 				// The delivered marker was hidden but its CurNearPoint is still set, so it can be
 				// the place to measure from.
@@ -454,18 +454,18 @@ public class ExpressModeController : GameModeController {
 
 		// Rating: the total planned distance over the time actually used, converted by 3.6, must
 		// reach perfectscores; e.g. 1000 m in 100 s gives 36.
-		float pt=disfromcar+ShortestRouteDis;
-		int et=timefromcar+shortesttime-TimeofLimit;
-		bool ispersct=pt*3.6f/et>=GameController.curTaskData.perfectscores;
-		int num=0;
-		if(ispersct)
+		float totalDis=disfromcar+ShortestRouteDis;
+		int totaltime=timefromcar+shortesttime-TimeofLimit;
+		bool isperfect=totalDis*3.6f/totaltime>=GameController.curTaskData.perfectscores;
+		int rating=0;
+		if(isperfect)
 		{
-			num=2;
+			rating=2;
 		}else{
-			num=1;
+			rating=1;
 		}
 		GameController.isTaskFinish=true;
-		GameUIControllerNew.instance.GameOverUIEnter(num, 0);
+		GameUIControllerNew.instance.GameOverUIEnter(rating, 0);
 		PlayerCarState.instance.CurrentState = PLAYERCARSTATE.GAMEOVER;
 		isEmptyCar=true;
 		GameUIControllerNew.instance.ChangeEmptycarState(isEmptyCar);
@@ -473,7 +473,7 @@ public class ExpressModeController : GameModeController {
 
 	public void DrawThePath()
 	{
-		if((int)GlobalInf.CurrentQuality>0)
+		if(GlobalInf.CurrentQuality>Quality.Worst)
 		{
 			MinimapController.instance.Findclickwaypoint(FindPoint.position,FindPoint);
 			minimap.end = FindPoint;
@@ -493,7 +493,7 @@ public class ExpressModeController : GameModeController {
 			}
 		}
 
-		if((int)GlobalInf.CurrentQuality>0)
+		if(GlobalInf.CurrentQuality>Quality.Worst)
 		{
 			MinimapController.instance.Findclickwaypoint(RPfind.position,RPfind);
 			minimap.end = RPfind;
@@ -512,7 +512,7 @@ public class ExpressModeController : GameModeController {
 			// entries allow up to 5 destinations.
 			float mindis=(exptaskleveldata[currenttasklevel].distance[((i+1)*2)]+exptaskleveldata[currenttasklevel].distance[((i+1)*2)+1])*0.5f;
 			fromDesDis+=mindis;
-			if((int)GlobalInf.CurrentQuality>0)
+			if(GlobalInf.CurrentQuality>Quality.Worst)
 			{
 				FindPoint = Findwayedit.instance.GetAroundPoint(fromPoint,mindis);//在给定距离上选取一个点		
 			}else

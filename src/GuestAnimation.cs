@@ -111,7 +111,7 @@ public class GuestAnimation : MonoBehaviour
 		GameController.instance.curMode.CrashPersonNum ++;
 		// A guest hit while walking off the car stops walking.
 		isoffcar = false;
-		if (GlobalInf.CurrentQuality > 0) {
+		if (GlobalInf.CurrentQuality > Quality.Worst) {
 			this.collider.enabled = false;
 			m_rigidbody.useGravity = false;
 			// Reuses a ragdoll that is already assigned instead of taking another from the pool;
@@ -143,7 +143,7 @@ public class GuestAnimation : MonoBehaviour
 	{
 		isoffcar = false;
 		// As in OnDie: below quality 1 there is no ragdoll pool.
-		if (ragDollObj != null && GlobalInf.CurrentQuality > 0) {
+		if (ragDollObj != null && GlobalInf.CurrentQuality > Quality.Worst) {
 			RagDollPool.instance.RecycleGuestRadoll (ragDollObj);
 			ragDollObj = null;
 		}

@@ -232,7 +232,7 @@ public class TakeoutModeController : GameModeController {
 		
 		// Quality above zero uses road-network pathfinding; otherwise the lighter small-phone
 		// calculation is used.
-		if((int)GlobalInf.CurrentQuality>0)
+		if(GlobalInf.CurrentQuality>Quality.Worst)
 		{
 			FindPoint=Findwayedit.instance.GetAroundPoint(currentpoint,distanceFrom);
 			disfromcar=Findwayedit.instance.GetDistance(currentpoint,FindPoint);
@@ -334,7 +334,7 @@ public class TakeoutModeController : GameModeController {
 		int mindisindex;
 		float mindis;
 		
-		if((int)GlobalInf.CurrentQuality>0)
+		if(GlobalInf.CurrentQuality>Quality.Worst)
 		{
 			if(TaskPoint.Count>2)
 			{
@@ -454,38 +454,37 @@ public class TakeoutModeController : GameModeController {
 		
 		if(roadpointtemp.Count>0)
 		{
-			int tempdis=0;
+			int nearestindex=0;
 			float dis1=0,dis2=0;
 			
-		    if((int)GlobalInf.CurrentQuality>0)
+		    if(GlobalInf.CurrentQuality>Quality.Worst)
 			{
-				// tempdis holds an index here, not a distance; it starts at 0 and moves to
-				// whichever entry is closer.
-				dis1=Findwayedit.instance.GetDistance(MinimapDesObj[desindex].CurNearPoint,roadpointtemp[tempdis]);
+				// nearestindex starts at 0 and moves to whichever entry is closer.
+				dis1=Findwayedit.instance.GetDistance(MinimapDesObj[desindex].CurNearPoint,roadpointtemp[nearestindex]);
 				for(int i=0;i<roadpointtemp.Count;i++)
 				{
 					dis2=Findwayedit.instance.GetDistance(MinimapDesObj[desindex].CurNearPoint,roadpointtemp[i]);
 					if(dis1>dis2)
 					{
-						tempdis=i;
+						nearestindex=i;
 						dis1=dis2;
 					}
 				}
 			}
 			else
 			{
-				dis1=Vector3.Distance(MinimapDesObj[desindex].CurNearPoint.position,roadpointtemp[tempdis].position);
+				dis1=Vector3.Distance(MinimapDesObj[desindex].CurNearPoint.position,roadpointtemp[nearestindex].position);
 				for(int i=0;i<roadpointtemp.Count;i++)
 				{
 					dis2=Vector3.Distance(MinimapDesObj[desindex].CurNearPoint.position,roadpointtemp[i].position);
 					if(dis1>dis2)
 					{
-						tempdis=i;
+						nearestindex=i;
 						dis1=dis2;
 					}
 				}					
 			}
-			drawline(roadpointtemp[tempdis]);
+			drawline(roadpointtemp[nearestindex]);
 		}
 	}
 	
@@ -527,7 +526,7 @@ public class TakeoutModeController : GameModeController {
 	
 	public void DrawThePath()
 	{
-		if((int)GlobalInf.CurrentQuality>0)
+		if(GlobalInf.CurrentQuality>Quality.Worst)
 		{
 			MinimapController.instance.Findclickwaypoint(FindPoint.position,FindPoint);
 			minimap.end = FindPoint;
@@ -551,7 +550,7 @@ public class TakeoutModeController : GameModeController {
 			}	
 		}
 		
-		if((int)GlobalInf.CurrentQuality>0)
+		if(GlobalInf.CurrentQuality>Quality.Worst)
 		{
 			MinimapController.instance.Findclickwaypoint(RPfind.position,RPfind);
 			minimap.end = RPfind;
@@ -574,7 +573,7 @@ public class TakeoutModeController : GameModeController {
 			
 			fromDesDis+=tempdis;
 			
-			if((int)GlobalInf.CurrentQuality>0)
+			if(GlobalInf.CurrentQuality>Quality.Worst)
 			{
 				FindPoint=Findwayedit.instance.GetAroundPoint(currentpoint,tempdis);
 			}

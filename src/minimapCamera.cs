@@ -40,7 +40,7 @@ public class minimapCamera : MonoBehaviour {
 
 	public int CurDesNum = 0;
 	private Ray ray;
-	private bool info;
+	private bool ishit;
 
 	private Vector3 clickpos;
 	private int curposindex;
@@ -96,8 +96,8 @@ public class minimapCamera : MonoBehaviour {
 					if(IsRightScreenPos(Input.GetTouch(0).position))
 					{
 						ray = camera.ScreenPointToRay(Input.GetTouch(0).position);
-						info = Physics.Raycast(ray,out hit,1000,minimaplayer);
-						if(info)
+						ishit = Physics.Raycast(ray,out hit,1000,minimaplayer);
+						if(ishit)
 						{
 							// 0 means no active markers, so the raw hit is used. 1 means the
 							// nearest marker is over 20 units away, so the tap is ignored. 2 means
@@ -118,7 +118,7 @@ public class minimapCamera : MonoBehaviour {
 									minimap.setMinimapDes(clickflag.position,true);
 									// The route is computed only when quality is above 0;
 									// otherwise only the flag shows.
-									if (GlobalInf.CurrentQuality > 0)
+									if (GlobalInf.CurrentQuality > Quality.Worst)
 									{
 										MinimapController.instance.Findclickwaypoint (tempworldpos,Curroadp);
 										minimap.isDrawLinePath = true;
@@ -132,7 +132,7 @@ public class minimapCamera : MonoBehaviour {
 									clickflag.position = new Vector3(clickpos.x , clickpos.y + 4,clickpos.z);
 									clickflag.gameObject.SetActiveRecursively(true);
 									minimap.setMinimapDes(clickflag.position,false);
-									if (GlobalInf.CurrentQuality > 0)
+									if (GlobalInf.CurrentQuality > Quality.Worst)
 									{
 										MinimapController.instance.Findclickwaypoint (tempworldpos,Curroadp);
 										minimap.isDrawLinePath = true;
@@ -302,10 +302,10 @@ public class minimapCamera : MonoBehaviour {
 	/// <summary>
 	/// True when the fingers are farther apart than last time, which zooms in.
 	/// </summary>
-	public bool islarge(Vector2 a,Vector2 b,Vector2 c,Vector2 d)
+	public bool islarge(Vector2 oldpos1,Vector2 oldpos2,Vector2 newpos1,Vector2 newpos2)
 	{
-		float oldlength = Mathf.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y));
-		float curlength = Mathf.Sqrt((c.x - d.x) * (c.x - d.x) + (c.y - d.y) * (c.y - d.y));
+		float oldlength = Mathf.Sqrt((oldpos1.x - oldpos2.x) * (oldpos1.x - oldpos2.x) + (oldpos1.y - oldpos2.y) * (oldpos1.y - oldpos2.y));
+		float curlength = Mathf.Sqrt((newpos1.x - newpos2.x) * (newpos1.x - newpos2.x) + (newpos1.y - newpos2.y) * (newpos1.y - newpos2.y));
 
 		if(oldlength < curlength)
 		{
@@ -321,8 +321,8 @@ public class minimapCamera : MonoBehaviour {
 	public bool IsRightScreenPos(Vector3 pos)
 	{
 		
-		// Scales to a UI of 480 units high. On 1920x1080, x 960 maps to about 426.7. Line 792 uses
-		// integer division, giving 426.
+		// Scales to a UI of 480 units high. On 1920x1080, x 960 maps to about 426.7.
+		// The widget origin below uses integer division, giving 426.
 		Vector2 ss = new Vector2(pos.x / Screen.width * 480 * Screen.width / Screen.height,pos.y / Screen.height * 480 );
 		
 		for(int i=0; i<UIlist.Count; i++)
