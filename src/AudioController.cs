@@ -96,49 +96,49 @@ public class AudioController : MonoInstance<AudioController>
     /// </summary>
     public void play(AudioType audiotp)
     {
-        bool b = false;
+        bool canplay = false;
         AudioSource tmp = null;
         // true routes the source through the music setting and music loop list; the engine counts
         // as music here, not as a sound effect.
-        bool flag = false;  //记录是否是背景音乐
+        bool isMusic = false;  //记录是否是背景音乐
 
         switch (audiotp)
         {
             case AudioType.UI_MENU:
                 if (!uimenu.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = uimenu;
-                    flag = true;
+                    isMusic = true;
                 }
                 break;
             case AudioType.CITY_BG:
                 if (!CityBg.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = CityBg;
-                    flag = true;
+                    isMusic = true;
                 }                
                 break;
             case AudioType.CAR_ENGINE:
                 if (!CarEngine.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = CarEngine;
-                    flag = true;
+                    isMusic = true;
                 }
                 break;
             case AudioType.CAR_START:
                 if (!CarStart.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = CarStart;
                 }
                 break;
             case AudioType.CAR_BRAKE:
                 if (!CarBrake.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = CarBrake;
                 }
                 break;
@@ -146,77 +146,77 @@ public class AudioController : MonoInstance<AudioController>
                 // Car and human crash share one guard, so only one crash sound plays at a time.
                 if (!CarCrashCar.isPlaying &&!CarCrashHuman.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = CarCrashCar;
                 }
                 break;
             case AudioType.CAR_CRASH_HUMAN:
                 if (!CarCrashCar.isPlaying && !CarCrashHuman.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = CarCrashHuman;
                 }
                 break;
             case AudioType.UI_BTN:
                 if(!uibtn.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = uibtn;
                 }
                 break;
             case AudioType.UI_popwin:
                 if (!popwin.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = popwin;
                 }
                 break;
             case AudioType.UI_popwin_taxi:
                 if (!popwin_taxi.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = popwin_taxi;
                 }
                 break;
             case AudioType.UI_gameover:
                 if (!uigameover.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = uigameover;
                 }
                 break;
             case AudioType.UI_gameover_fail:
                 if (!uigameover_fail.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = uigameover_fail;
                 }
                 break;
             case AudioType.UI_SWITCHCAR:
                 if (!uiswitchcar.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = uiswitchcar;
                 }
                 break;
             case AudioType.UI_BUY:
                 if (!uibuy.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = uibuy;
                 }
                 break;
             case AudioType.UI_Paint:
                 if (!ui_paint.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = ui_paint;
                 }
                 break;
             case AudioType.CRASH_GIRL:
                 if (!crashgirl[0].isPlaying &&!crashgirl[1].isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     // Alternates between the two clips; since girlnum starts at 0, the first crash
                     // uses index 1, then 0, then 1. The array needs at least two entries.
                     girlnum = (girlnum + 1) % 2;
@@ -226,7 +226,7 @@ public class AudioController : MonoInstance<AudioController>
             case AudioType.CRASH_BOY:
                 if (!crashboy[0].isPlaying &&!crashboy[1].isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     boynum = (boynum + 1) % 2;
                     tmp = crashboy[boynum];
                 }
@@ -234,7 +234,7 @@ public class AudioController : MonoInstance<AudioController>
             case AudioType.AICAR_BORN:
                 if (!aicarborn.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = aicarborn;
                 }
                 break;
@@ -243,7 +243,7 @@ public class AudioController : MonoInstance<AudioController>
                 if (!aitaxi_boy[0].isPlaying && !aitaxi_boy[1].isPlaying 
                     && !aitaxi_girl[0].isPlaying &&!aitaxi_girl[1].isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     taxinum_boy = (taxinum_boy + 1) % 2;
                     tmp = aitaxi_boy[taxinum_boy];
                 }
@@ -252,7 +252,7 @@ public class AudioController : MonoInstance<AudioController>
                 if (!aitaxi_boy[0].isPlaying && !aitaxi_boy[1].isPlaying
                     && !aitaxi_girl[0].isPlaying && !aitaxi_girl[1].isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     taxinum_girl = (taxinum_girl + 1) % 2;
                     tmp = aitaxi_girl[taxinum_girl];
                 }
@@ -260,22 +260,22 @@ public class AudioController : MonoInstance<AudioController>
             case AudioType.TIMEOUT:
                 if (!time_out.isPlaying)
                 {
-                    b = true;
+                    canplay = true;
                     tmp = time_out;
                 }
                 break;
         }
 
-        if (b && tmp!=null)
+        if (canplay && tmp!=null)
         {   
             if (tmp.loop)
             {
                 // The source is registered before the settings check, so a looping track the
                 // player has muted is still started later by turnOnMusic or turnOnSound.
-                addToLooplist(tmp, flag);
+                addToLooplist(tmp, isMusic);
             }
 
-            if (flag)
+            if (isMusic)
             {
                 if (GlobalInf.ismusic)
                 {
@@ -295,19 +295,19 @@ public class AudioController : MonoInstance<AudioController>
     public void stop(AudioType soundType)
     {
         AudioSource tmp = null;
-        bool flag = false;
+        bool isMusic = false;
 
         switch (soundType)
         {
             case AudioType.UI_MENU:
                 uimenu.Stop();
                 tmp = uimenu;
-                flag = true;
+                isMusic = true;
                 break;
             case AudioType.CITY_BG:
                 CityBg.Stop();
                 tmp = CityBg;
-                flag = true;
+                isMusic = true;
                 break;
             case AudioType.CAR_ENGINE:
                 // The engine is removed from the loop list while it is audible, and also when it
@@ -316,7 +316,7 @@ public class AudioController : MonoInstance<AudioController>
                 {
                     CarEngine.Stop();
                     tmp = CarEngine;
-                    flag = true;
+                    isMusic = true;
                 }
                 break;
             // Brake and timeout are stopped but not removed from the loop lists; other types are
@@ -331,7 +331,7 @@ public class AudioController : MonoInstance<AudioController>
 
         if (tmp != null)
         {
-            removeFromLoopList(tmp, flag);
+            removeFromLoopList(tmp, isMusic);
             // A stopped source is no longer resumed by resumeSounds.
             isAudioPlayingList[System.Array.IndexOf(willPauseAudioList, tmp)] = false;
         }

@@ -214,11 +214,11 @@ public class GameController : MonoBehaviour {
         GameUIControllerNew.alltimelimit = time;
         CarTypeIndex = car;
     }
-    public static void TaskInit(int level, int curtask, taskdata tttaskdata, int listIndex)
+    public static void TaskInit(int level, int curtask, taskdata curtaskdata, int listIndex)
     {
         currentlevel = level;
         currentTask = curtask;
-        curTaskData = tttaskdata;
+        curTaskData = curtaskdata;
         tasklistindex = listIndex;
     }
     public static void CarInfoInit(int maxs,int acc,int steerangel,Color curcolor)

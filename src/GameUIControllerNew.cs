@@ -983,22 +983,22 @@ public class GameUIControllerNew : MonoBehaviour {
         int taxicash = (int)(TaxiModeController.instance.taxidisgame * 0.1f);
         int allcash = ubercash + taxicash;
         // Experience is 18 per Uber fare and 15 per taxi fare. For example, 2 Uber and 3 taxi
-        // fares give 36 + 45 = 81. The variables named money hold the experience figures.
-        int ubermoney = (int)(ubernum * 18);
-        int taximon = (int)(taxinum * 15);
-        int allmoney = ubermoney + taximon;
+        // fares give 36 + 45 = 81.
+        int uberexp = ubernum * 18;
+        int taxiexp = taxinum * 15;
+        int allexp = uberexp + taxiexp;
         allpersonnum.text = "" + allnum;
         onlinepernum.text = "" + ubernum;
         offlinepernum.text = "" + taxinum;
         allmoney_taxi.text = "" + allcash;
         onlinecash.text = "" + ubercash;
         offlinecash.text = "" + taxicash;
-        allexp_taxi.text = "" + allmoney;
-        onlineexp.text = "" + ubermoney;
-        offlineexp.text = "" + taximon;
+        allexp_taxi.text = "" + allexp;
+        onlineexp.text = "" + uberexp;
+        offlineexp.text = "" + taxiexp;
         // These totals are what DataSave adds to the saved money and experience.
         allrewardcash = allcash;
-        allrewardexp = allmoney;
+        allrewardexp = allexp;
 
         if (warnflag != 3)
         {

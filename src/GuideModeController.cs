@@ -96,18 +96,18 @@ public class GuideModeController : GameModeController {
 	/// </summary>
 	public void SetTakeoutStart()
 	{
-		Vector3 temppp = takeoutman.transform.parent.position;
+		Vector3 worldpos = takeoutman.transform.parent.position;
 		
 		takeoutman.transform.parent.gameObject.SetActiveRecursively(true);
 		// World to minimap: offset by the block map origin plus (200, 100), then scale down by 5;
 		// x=1000 with startX=0 gives (1000+200)/5 = 240.
-		float posx = (temppp.x - VirtualminiMapController.instance.blockMap.startX + 200) / 5;
-		float posy = (temppp.z - VirtualminiMapController.instance.blockMap.startY + 100) / 5;
+		float posx = (worldpos.x - VirtualminiMapController.instance.blockMap.startX + 200) / 5;
+		float posy = (worldpos.z - VirtualminiMapController.instance.blockMap.startY + 100) / 5;
 		MinimapTakeoutStartObj.transform.localPosition = new Vector3(posx, -396, posy);
 		MinimapTakeoutStartObj.gameObject.SetActiveRecursively(true);
 		minimap.setMinimapDes(MinimapTakeoutStartObj.transform.position, false);
 		
-		DrawThePath(temppp, MinimapTakeoutStartObj.CurNearPoint);
+		DrawThePath(worldpos, MinimapTakeoutStartObj.CurNearPoint);
 	}
 	
 	/// <summary>
@@ -136,14 +136,14 @@ public class GuideModeController : GameModeController {
 		float posx;
 		float posy;
 		
-		Vector3 temppp = DestinationObj.transform.parent.position;
-		posx = (temppp.x - VirtualminiMapController.instance.blockMap.startX + 200) / 5;
-        posy = (temppp.z - VirtualminiMapController.instance.blockMap.startY + 100) / 5;
+		Vector3 worldpos = DestinationObj.transform.parent.position;
+		posx = (worldpos.x - VirtualminiMapController.instance.blockMap.startX + 200) / 5;
+        posy = (worldpos.z - VirtualminiMapController.instance.blockMap.startY + 100) / 5;
 		MinimapDesObj.transform.localPosition = new Vector3(posx, -396, posy);
 				
 		MinimapDesObj.gameObject.SetActiveRecursively(true);
 		minimap.setMinimapDes(MinimapDesObj.transform.position, false);
-		DrawThePath(temppp, MinimapDesObj.CurNearPoint);
+		DrawThePath(worldpos, MinimapDesObj.CurNearPoint);
 		takeoutman.transform.parent.gameObject.SetActiveRecursively(false);
 		takeoutman.firstFlag = true;
 		

@@ -25,10 +25,10 @@ public class MinimapController : MonoBehaviour {
     
 	
 	/// <summary>
-	/// Works out the route ends for the minimap path from the player to temp, using CurPoint when
+	/// Works out the route ends for the minimap path from the player to targetpos, using CurPoint when
 	/// it has a road.
 	/// </summary>
-	public void Findclickwaypoint(Vector3 temp, RoadPointNew CurPoint)
+	public void Findclickwaypoint(Vector3 targetpos, RoadPointNew CurPoint)
 	{
 		VirtualminiMapController.instance.playerLocation.point1 = CitySenceController.instance.virtualMapController.playerLocation.point1;
 		VirtualminiMapController.instance.playerLocation.point2 = CitySenceController.instance.virtualMapController.playerLocation.point2;
@@ -56,7 +56,7 @@ public class MinimapController : MonoBehaviour {
 		else
 		{
 			
-			VirtualminiMapController.instance.GetTargetLocation(temp);
+			VirtualminiMapController.instance.GetTargetLocation(targetpos);
 		}
 
 
@@ -104,12 +104,12 @@ public class MinimapController : MonoBehaviour {
 				// a shared index.
 				if(doubleNotEqual(rp1count, rp2count, rp3count, rp4count))
 				{
-					Vector2 temp2;
+					Vector2 midindex;
 				
-					temp2 = FindMidNum(rp1count, rp2count, rp3count, rp4count);
+					midindex = FindMidNum(rp1count, rp2count, rp3count, rp4count);
 					
-					startp = start1.roadInfo.roadPointList[(int)temp2.x];
-					endp = end1.roadInfo.roadPointList[(int)temp2.y];
+					startp = start1.roadInfo.roadPointList[(int)midindex.x];
+					endp = end1.roadInfo.roadPointList[(int)midindex.y];
 				}
 				else
 				{
@@ -132,7 +132,7 @@ public class MinimapController : MonoBehaviour {
                     playerpos = start1.position + disfromstart1 * start1.forward;
 				}
 
-				dirplay = temp-end1.position;					// end pos
+				dirplay = targetpos-end1.position;					// end pos
 				forwplay = end1.forward;
 				anglestartplay = Vector3.Angle(forwplay, dirplay);
 				if (anglestartplay > 90)
@@ -243,7 +243,7 @@ public class MinimapController : MonoBehaviour {
 					}
 				}
 				
-				dirplay = temp-end1.position;					// end pos
+				dirplay = targetpos-end1.position;					// end pos
 				forwplay = end1.forward;
 				anglestartplay = Vector3.Angle(forwplay, dirplay);
 				if (anglestartplay > 90)

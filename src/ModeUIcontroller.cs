@@ -494,11 +494,11 @@ public class ModeUIcontroller : MonoBehaviour
                 break;
         }
     }
-    public void deleteDaytask(int p)
+    public void deleteDaytask(int taskindex)
     {
-        if (gamemodeinf[p].isLock == 0)
+        if (gamemodeinf[taskindex].isLock == 0)
         {
-            refreshTask = p;
+            refreshTask = taskindex;
             uistate = UISTATE.DELTASK;
             curmainuistate = MAINUISTATE.POPCHOICE;
             premainuistate = MAINUISTATE.TASKUI;
@@ -1412,7 +1412,7 @@ public class ModeUIcontroller : MonoBehaviour
     /// Starts a free mode with a fixed energy cost and duration in seconds. currenttask -1 marks
     /// the run as not being a daily task.
     /// </summary>
-    public void OnClicksomemodeBtn(GAMEMODE tempgm, int ener, int mmmtime)
+    public void OnClicksomemodeBtn(GAMEMODE tempgm, int ener, int modetime)
     {
         currenttask = -1;
         if (AllEnergy >= ener)
@@ -1423,7 +1423,7 @@ public class ModeUIcontroller : MonoBehaviour
             currentneedenergy = ener;
 
             currentGM = tempgm;
-            GameTime = mmmtime;
+            GameTime = modetime;
             isShowNext = true;
             appearUI = carUI;
             disappearUI = freeUI;
@@ -1473,25 +1473,25 @@ public class ModeUIcontroller : MonoBehaviour
                 break;
         }
     }
-    public void Onclickdaytask(int q)
+    public void Onclickdaytask(int taskindex)
     {
 
-        if (gamemodeinf[q].isLock == 1)
+        if (gamemodeinf[taskindex].isLock == 1)
         {
             //popup点击解锁
-            if (curUnlockIndex == q)
+            if (curUnlockIndex == taskindex)
             {
-                refreshTask = q;
+                refreshTask = taskindex;
                 uistate = UISTATE.UNLOCKTASK;
                 curmainuistate = MAINUISTATE.POPCHOICE;
                 premainuistate = MAINUISTATE.TASKUI;
-                popupUIController.instance.popchoicewinAppear(unlockspend[q], uistate, 2);
+                popupUIController.instance.popchoicewinAppear(unlockspend[taskindex], uistate, 2);
             }
         }
-        else if (gamemodeinf[q].isComplete == 1)
+        else if (gamemodeinf[taskindex].isComplete == 1)
         {
             //popup点击刷新
-            refreshTask = q;
+            refreshTask = taskindex;
             uistate = UISTATE.BUYTASK;
             curmainuistate = MAINUISTATE.POPCHOICE;
             premainuistate = MAINUISTATE.TASKUI;
@@ -1501,18 +1501,18 @@ public class ModeUIcontroller : MonoBehaviour
         {
 
             currentCar = PlayerPrefsController.instance.CurrentCar;
-            currenttask = q;
-            curtasklistindex = gamemodeinf[q].tasklistindex;
+            currenttask = taskindex;
+            curtasklistindex = gamemodeinf[taskindex].tasklistindex;
 
-            currentGM = gamemodeinf[q].rgm;
-            currentlevel = gamemodeinf[q].level;
-            if (AllEnergy >= gamemodeinf[q].needenergy)
+            currentGM = gamemodeinf[taskindex].rgm;
+            currentlevel = gamemodeinf[taskindex].level;
+            if (AllEnergy >= gamemodeinf[taskindex].needenergy)
             {
                 curmainuistate = MAINUISTATE.GAREGEUI;
                 premainuistate = MAINUISTATE.TASKUI;
-                currentneedenergy = gamemodeinf[q].needenergy;
+                currentneedenergy = gamemodeinf[taskindex].needenergy;
                 // Task time is stored in minutes, and GameTime is in seconds.
-                GameTime = gamemodeinf[q].time * 60;
+                GameTime = gamemodeinf[taskindex].time * 60;
                 isShowNext = true;
                 appearUI = carUI;
                 disappearUI = taskUI;
@@ -1523,7 +1523,7 @@ public class ModeUIcontroller : MonoBehaviour
             }
             // This is a separate check, not an else. It runs with the same energy value, so only
             // one branch applies.
-            if (AllEnergy < gamemodeinf[q].needenergy)
+            if (AllEnergy < gamemodeinf[taskindex].needenergy)
             {
                 //提示能量不足
                 curmainuistate = MAINUISTATE.ENERGYUI;
@@ -2394,15 +2394,15 @@ public class ModeUIcontroller : MonoBehaviour
             }
             else
             {
-                alltime = 300;
+                alltime = taskrefreshtime;
             }
 
-            int v1 = alltime / taskrefreshtime;
-            int v2 = alltime % taskrefreshtime;
+            int refreshnum = alltime / taskrefreshtime;
+            int remaintime = alltime % taskrefreshtime;
 
             // Enough periods passed to refresh every queued slot. The countdown is left at 0, so
             // the block below, or the next tick, restarts it.
-            if (v1 >= daojishiList.Count)
+            if (refreshnum >= daojishiList.Count)
             {
                 for (int i = 0; i < daojishiList.Count; i++)
                 {
@@ -2412,13 +2412,13 @@ public class ModeUIcontroller : MonoBehaviour
             }
             else
             {
-                // Only the oldest v1 completions are refreshed, because daojishiList is ordered by
+                // Only the oldest refreshnum completions are refreshed, because daojishiList is ordered by
                 // completion order.
-                for (int i = 0; i < v1; i++)
+                for (int i = 0; i < refreshnum; i++)
                 {
                     randomOneGame(daojishiList[i]);
                 }
-                taskstarttime = taskrefreshtime - v2;
+                taskstarttime = taskrefreshtime - remaintime;
             }
         }
         // finishtasknum holds a task slot finished during gameplay, or -1 for none. It is applied
@@ -2712,7 +2712,7 @@ public class ModeUIcontroller : MonoBehaviour
             }
             else
             {
-                energyRecoverTime = 300;
+                energyRecoverTime = energyonetime;
             }
             if (energyRecoverTime >= energyonetime)
             {
@@ -2849,9 +2849,9 @@ public class ModeUIcontroller : MonoBehaviour
 		Money +=addnum;
 		MoneyLabel.text = string.Format("{0:N0}", Money);
 	}
-	public void showdiamonddata(int addnum1)
+	public void showdiamonddata(int addnum)
 	{
-		Diamond +=addnum1;
+		Diamond +=addnum;
 		DiamondLabel.text = string.Format("{0:N0}", Diamond);
 	}
     
@@ -2865,7 +2865,7 @@ public class ModeUIcontroller : MonoBehaviour
         if (energyRecoverTime <= 0)
         {
             AllEnergy++;
-            energyRecoverTime = 300;
+            energyRecoverTime = energyonetime;
             if (AllEnergy > energy_max)
             {
                 AllEnergy = energy_max;

@@ -47,12 +47,12 @@ public class RagDollPool : MonoBehaviour
 		obj.SetActiveRecursively (false);
 	}
 
-	public GameObject GetGuestRagdoll (int num)
+	public GameObject GetGuestRagdoll (int index)
 	{
-		if (npcRagdollList.Count <= num || num < 0) {
+		if (npcRagdollList.Count <= index || index < 0) {
 			return null;
 		}
-		return npcRagdollList [num];
+		return npcRagdollList [index];
 	}
 
 	public void RecycleGuestRadoll (GameObject obj)

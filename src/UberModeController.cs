@@ -401,16 +401,15 @@ public class UberModeController : GameModeController
     }
     public void offcardone()
     {
-        float tempdistance = ShortestRouteDis;
         // shortesttime holds every leg's budget, so subtracting the remaining TimeofLimit leaves
         // the seconds the trip took.
-        int temptime = shortesttime - TimeofLimit;
+        int totaltime = shortesttime - TimeofLimit;
         // Average speed is the total route distance times 3.6 over the seconds used. Seconds used
         // is the summed budget minus what is left. For example, 1000 with a 120 budget and 40 left
         // is 1000*3.6/80 = 45, and beating perfectscores gives grade 2, otherwise 1.
-        bool test = tempdistance * 3.6f / temptime > GameController.curTaskData.perfectscores;
+        bool isperfect = ShortestRouteDis * 3.6f / totaltime > GameController.curTaskData.perfectscores;
         int levelgrade = 0;
-        if (test)
+        if (isperfect)
         {
             levelgrade = 2;
         }
@@ -424,13 +423,13 @@ public class UberModeController : GameModeController
         GameUIControllerNew.instance.ChangeEmptycarState(true);
     }
     //画路线
-    public void DrawThePath(RoadPointNew temp)
+    public void DrawThePath(RoadPointNew roadpointp)
     {
         if (GlobalInf.CurrentQuality == Quality.High || GlobalInf.CurrentQuality == Quality.Medium)
         {
             minimap.isDrawLinePath = true;
-            minimap.end = temp;
-            MinimapController.instance.Findclickwaypoint(temp.position, temp);
+            minimap.end = roadpointp;
+            MinimapController.instance.Findclickwaypoint(roadpointp.position, roadpointp);
         }
     }
     //设置起始点位置
